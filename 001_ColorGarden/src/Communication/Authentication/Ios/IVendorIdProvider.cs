@@ -1,0 +1,7 @@
+namespace ColorGarden.Communication.Authentication.Ios
+{
+    public interface IVendorIdProvider
+    {
+        string GetVendorIdentifier();
+    }
+}

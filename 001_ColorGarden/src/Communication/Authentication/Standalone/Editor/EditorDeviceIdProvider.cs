@@ -1,0 +1,8 @@
+using ColorGarden.Communication.Authentication.Android;
+
+namespace ColorGarden.Communication.Authentication.Standalone.Editor
+{
+    public class EditorDeviceIdProvider : AndroidDeviceIdProvider
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace ColorGarden.Dto.Authentication
+{
+    public class LoginResponse
+    {
+        public string sessionToken;
+        public string refreshToken;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ColorGarden.Lobby.Event
+{
+    public class CollectHarvestEvent
+    {
+        public CollectHarvestEvent()
+        { 
+        }
+    }
+}

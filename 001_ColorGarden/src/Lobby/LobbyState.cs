@@ -1,0 +1,9 @@
+namespace ColorGarden.Lobby
+{
+    public enum LobbyState
+    {
+        StartApp,
+        FromTile,
+        Reload
+    }
+}

@@ -1,0 +1,14 @@
+namespace ColorGarden.Player
+{
+    public class UserSession
+    {
+        public readonly string SessionToken;
+        public readonly string RefreshToken;
+
+        public UserSession(string sessionToken, string refreshToken)
+        {
+            SessionToken = sessionToken;
+            RefreshToken = refreshToken;
+        }
+    }
+}

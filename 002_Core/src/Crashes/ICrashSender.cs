@@ -1,0 +1,16 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Core.Crashes
+{
+    public interface ICrashSender
+    {
+        event Action<string> CrashSending;
+        event Action<string> CrashSent;
+        event Action<string, Exception> CrashSendFailed;
+
+        ICrashSender Configure(CrashCollector crashCollector);
+
+        Task<int> Send();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Core.Crashes
+{
+    public interface IExceptionReporter
+    {
+        event Action<Exception> ExceptionReporting;
+
+        void ReportException(Exception e);
+    }
+}

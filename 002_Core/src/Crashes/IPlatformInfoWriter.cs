@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Core.Crashes
+{
+    public interface IPlatformInfoWriter
+    {
+        void Write(TextWriter w);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Core.Http
+{
+    public static class HttpServiceMode
+    {
+        public static bool SequencialRequests = false;
+    }
+}

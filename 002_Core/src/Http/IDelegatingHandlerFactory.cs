@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Core.Http
+{
+    public interface IDelegatingHandlerFactory
+    {
+        DelegatingHandler Create(HttpMessageHandler innerHandler);
+    }
+}

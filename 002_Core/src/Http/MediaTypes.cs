@@ -1,0 +1,8 @@
+namespace Core.Http
+{
+    public static class MediaTypes
+    {
+        public const string XWwwFormUrlencoded = "application/x-www-form-urlencoded";
+        public const string Json = "application/json";
+    }
+}

@@ -1,0 +1,16 @@
+namespace Core.Http
+{
+	public enum HttpMethod
+	{
+		Get,
+		Post,
+		Put
+	}
+
+	public enum RequestPlacement
+	{
+		// запрос посылается как поля формы в запросе 
+		WebForms,
+		QueryString
+	}
+}

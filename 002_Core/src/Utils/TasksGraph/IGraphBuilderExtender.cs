@@ -1,0 +1,7 @@
+namespace Core.Utils.TasksGraph
+{
+	public interface IGraphBuilderExtender
+	{
+		void Register(TasksGraphBuilder graphBuilder);
+	}
+}

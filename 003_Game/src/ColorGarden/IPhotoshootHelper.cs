@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace ColorGarden
+{
+    public interface IPhotoshootHelper
+    {
+        string SavePhotoForSharing();
+    }
+}

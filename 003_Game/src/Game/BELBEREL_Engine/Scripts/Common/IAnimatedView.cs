@@ -1,0 +1,7 @@
+namespace Game.BELBEREL_Engine.Scripts.Common
+{
+    public interface IAnimatedView : IView
+    {
+        void SetActiveAnimated(bool isActive);
+    }
+}

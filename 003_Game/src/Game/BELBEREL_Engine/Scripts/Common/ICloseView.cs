@@ -1,0 +1,9 @@
+using System;
+
+namespace Game.BELBEREL_Engine.Scripts.Common
+{
+    public interface ICloseView
+    {
+        event Action Closed;
+    }
+}

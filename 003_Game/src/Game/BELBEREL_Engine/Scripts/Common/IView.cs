@@ -1,0 +1,7 @@
+namespace Game.BELBEREL_Engine.Scripts.Common
+{
+    public interface IView
+    {
+        void SetActive(bool isActive);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Game.Scripts.Game.RVSystem
+{
+    [Serializable]
+    public class CoinsRVSystem
+    {
+        public int CoinsRVLimitPerDay;
+        public int CoinsRVAmount;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game.Scripts.Model
+{
+    public class WorldModel
+    {
+        public WorldModel()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Game.Scripts.UI.GameTopPanel
+{
+    public interface IVipPopupEvent
+    {
+        event Action<string> VipPopupShown;
+    }
+}

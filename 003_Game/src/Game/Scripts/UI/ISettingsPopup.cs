@@ -1,0 +1,9 @@
+namespace Game.Scripts.UI
+{
+    public interface ISettingsPopup
+    {
+        bool IsActive { get; set; }
+        void Close();
+        void ShowRateUsPopup();
+    }
+}

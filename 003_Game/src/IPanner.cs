@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IPanner
+{
+    void ResetPosition();
+    void ResetZoom();
+    void EnteredGameMode();
+}

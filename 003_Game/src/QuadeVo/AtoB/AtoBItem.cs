@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace QuadeVo.AtoB
+{
+    public class AtoBItem : MonoBehaviour
+    {
+        public Transform RotationOffset;
+        public Transform BodyHolder;
+        public void InitBody(GameObject prefab)
+        {
+            ClearHolder();
+            var body=Instantiate(prefab, BodyHolder.position, BodyHolder.rotation,BodyHolder);
+        }
+        void ClearHolder()
+        {
+           for (int i=BodyHolder.childCount-1;i>0;i--) {
+               Destroy(BodyHolder.GetChild(i).gameObject);
+            }
+        }
+    }
+}

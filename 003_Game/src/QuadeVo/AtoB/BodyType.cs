@@ -1,0 +1,8 @@
+namespace QuadeVo.AtoB
+{
+    public enum BodyType
+    {
+        Coins,
+        Gems
+    }
+}

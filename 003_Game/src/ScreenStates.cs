@@ -1,0 +1,5 @@
+public enum ScreenStates
+{
+    World,
+    Game
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SoundSet
+{
+    public SoundSubject Type;
+    public AudioClip[] Clips;
+}

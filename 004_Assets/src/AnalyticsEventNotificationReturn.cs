@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Used to send an notification_landing event to the data server
+/// </summary>
+public class AnalyticsEventNotificationReturn : AnalyticsEventBase
+{
+    public int DaysAfterPlaying;
+    public string Message;
+
+    public override string EventName {
+        get { return "Notification_Clicked"; }
+    }
+
+    /// <summary>
+    /// Generates a dictionary containing the data needed for the notification_landing event to be sent
+    /// </summary>
+    public override Dictionary<string, object> Data {
+        get {
+            Dictionary<string, object> dataDictionary = base.Data;
+            dataDictionary.Add("Type", "LocalNotification");
+            dataDictionary.Add("DaysSinceLastLogin", DaysAfterPlaying);
+            dataDictionary.Add("Message", Message);
+            return dataDictionary;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Used to send an popup_opened event to the data server
+/// </summary>
+public class AnalyticsEventPopupOpened : AnalyticsEventBase
+{
+    // global event vars.
+    public int popupNumber;
+    public string PopupActionTaken;
+    public string CurrentSale;
+    public bool IsPushed;
+    public string TriggeredBy;
+
+    public override string EventName
+    {
+        get { return "Popup_Opened"; }
+    }
+
+    /// <summary>
+    /// Generates a dictionary containing the data needed for the popup_opened event to be sent
+    /// </summary>
+    public override Dictionary<string, object> Data
+    {
+        get
+        {
+            Dictionary<string, object> dataDictionary = base.Data;
+            dataDictionary.Add("popupNumber", popupNumber);
+            dataDictionary.Add("PopupActionTaken", "Opened");
+            dataDictionary.Add("CurrentSale", CurrentSale);
+            dataDictionary.Add("IsPushed", IsPushed);
+            dataDictionary.Add("TriggeredBy", TriggeredBy);
+            return dataDictionary;
+        }
+    }
+}

@@ -1,0 +1,5 @@
+public enum AnalyticsPurchaseStorePopupAction
+{
+    Open,
+    Close
+}

@@ -1,0 +1,12 @@
+namespace Assets.Core.LorleNia.Scripts.Meta
+{
+    public enum BlockEnergyType
+    {
+        RvOutOfEnergy,
+        PurchasePackage,
+        VipEnergyPacksInstantly,
+        FreeTimerRewardEnergy,
+        OfflineUpdateEnergy,
+        Package,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using JellyTools.Unity_Extensions;
+using Newtonsoft.Json;
+
+namespace Assets.Core.LorleNia.Scripts.Meta
+{
+    [JsonObject]
+    public class PaidCoins
+    {
+        public double Amount;
+
+        public double CoinsPerMin;
+
+        public DateTime LastAccumulationCoinsDate;
+    }
+}

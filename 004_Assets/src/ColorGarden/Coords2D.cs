@@ -1,0 +1,7 @@
+namespace ColorGarden
+{
+    public class Coords2D
+    {
+        public int x, y;
+    }
+}

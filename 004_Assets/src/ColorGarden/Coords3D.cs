@@ -1,0 +1,7 @@
+namespace ColorGarden
+{
+    public class Coords3D
+    {
+        public int x, y, z;
+    }
+}

@@ -1,0 +1,5 @@
+public struct NotificationText
+{
+    public string Title;
+    public string Text;
+}
