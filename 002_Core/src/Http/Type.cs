@@ -11,6 +11,8 @@ namespace Core.Http
 	{
 		// запрос посылается как поля формы в запросе 
 		WebForms,
-		QueryString
+		QueryString,
+		Body = WebForms,
+		Uri = QueryString
 	}
 }

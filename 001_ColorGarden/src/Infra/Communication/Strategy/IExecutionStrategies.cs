@@ -20,7 +20,7 @@ namespace Infra.Communication.Strategy
 
         Task<T> RetryOnAuthException<T, TException>(
             Func<Task<T>> funcOfTask,
-            T defaultValue,
+            T defaultValue = default,
             CancellationToken cancellationToken = default,
             int maximumRetries = 1
         )

@@ -1,5 +1,4 @@
 using System;
-using JellyTools.Unity_Extensions;
 using Newtonsoft.Json;
 
 namespace Assets.Core.LorleNia.Scripts.Meta

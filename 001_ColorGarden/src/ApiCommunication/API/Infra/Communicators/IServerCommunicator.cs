@@ -1,0 +1,10 @@
+using System;
+using ApiCommunication.Network;
+
+namespace ApiCommunication.API.Infra.Communicators
+{
+    public interface IServerCommunicator
+    {
+        UniformResponse<T> ProcessResponse<T>(Func<Type, object> responseDataDelegate);
+    }
+}

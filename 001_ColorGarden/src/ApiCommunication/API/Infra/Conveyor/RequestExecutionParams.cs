@@ -1,0 +1,4 @@
+namespace ApiCommunication.API.Infra.Conveyor
+{
+    public record RequestExecutionParams(bool IsSessionLess = true);
+}

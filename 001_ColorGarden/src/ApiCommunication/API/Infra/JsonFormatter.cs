@@ -1,0 +1,10 @@
+namespace ApiCommunication.API.Infra
+{
+    public interface IDtoFormatter
+    {
+    }
+
+    public class JsonFormatter : IDtoFormatter
+    {
+    }
+}

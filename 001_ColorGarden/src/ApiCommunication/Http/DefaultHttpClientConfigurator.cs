@@ -1,0 +1,10 @@
+namespace ApiCommunication.Http
+{
+    public interface IHttpClientConfigurator
+    {
+    }
+
+    public class DefaultHttpClientConfigurator : IHttpClientConfigurator
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Core.Http;
+
+namespace ApiCommunication.Http
+{
+    public interface IClientHttpSettings
+    {
+        HttpSettings CoreHttpSettings { get; }
+
+        int[] MinimalResponseTimesInMs { get; }
+
+        int NetworkCheckIntervalMs { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ApiCommunication.Logger
+{
+    public interface IApiLogger
+    {
+    }
+
+    public class ApiLogger : IApiLogger
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ApiCommunication.Network
+{
+    public interface IApiUriResolver
+    {
+        string Resolve(RpcAddress rpcAddress);
+    }
+}

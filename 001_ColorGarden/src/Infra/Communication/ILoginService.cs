@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Infra.Communication
+{
+    public interface ILoginService
+    {
+        Task<bool> Authenticate();
+    }
+}

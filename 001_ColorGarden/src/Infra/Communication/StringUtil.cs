@@ -1,0 +1,10 @@
+namespace Infra.Communication
+{
+    public static class StringUtil
+    {
+        public static bool IsNullOrEmpty(string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+    }
+}

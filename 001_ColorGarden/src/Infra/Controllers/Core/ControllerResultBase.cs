@@ -1,0 +1,12 @@
+namespace Infra.Controllers.Core
+{
+    public class ControllerResultBase
+    {
+        public ControllerResultBase(ControllerBase controller)
+        {
+            Controller = controller;
+        }
+
+        public ControllerBase Controller { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Infra.Utils
+{
+    public static class InfraLogger
+    {
+    }
+}

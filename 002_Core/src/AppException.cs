@@ -1,0 +1,11 @@
+using System;
+
+namespace Core
+{
+    public class AppException : Exception
+    {
+        public AppException(string message, Exception inner) : base(message, inner)
+        {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Core.Network
+{
+    public enum ProxyStatus
+    {
+        Disabled,
+        Enabled
+    }
+}

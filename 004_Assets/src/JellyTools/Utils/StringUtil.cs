@@ -1,0 +1,10 @@
+namespace JellyTools.Utils
+{
+    public static class StringUtil
+    {
+        public static bool IsNullOrEmpty(string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the ironSource ads SDK: a rewarded video is always available and shows at once, reporting opened, rewarded and closed.
+using System;
+using UnityEngine;
+
+public class IronSourcePlacement
+{
+}
+
+public static class IronSourceEvents
+{
+    public static event Action onRewardedVideoAdOpenedEvent;
+    public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
+    public static event Action onRewardedVideoAdClosedEvent;
+
+    internal static void ShowRewardedVideo()
+    {
+        onRewardedVideoAdOpenedEvent?.Invoke();
+        onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
+        onRewardedVideoAdClosedEvent?.Invoke();
+    }
+}
+
+public class IronSource
+{
+    public static IronSource Agent { get; } = new IronSource();
+
+    public bool isRewardedVideoAvailable()
+    {
+        return true;
+    }
+
+    public void showRewardedVideo()
+    {
+        Debug.Log("[ads] rewarded video");
+        IronSourceEvents.ShowRewardedVideo();
+    }
+}

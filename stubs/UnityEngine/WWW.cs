@@ -1,0 +1,72 @@
+// Stand-in for UnityEngine.WWW: a real HTTP GET, or POST when bytes are given, polled by coroutines (own code).
+using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        private static readonly HttpClient _client = new HttpClient();
+        private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
+        private volatile bool _done;
+
+        public WWW(string url) : this(url, null)
+        {
+        }
+
+        public WWW(string url, byte[] postData)
+        {
+            _ = Send(url, postData);
+        }
+
+        public bool isDone => _done;
+        public string error { get; private set; }
+        public byte[] bytes { get; private set; } = new byte[0];
+        public string text => Encoding.UTF8.GetString(bytes);
+        public override bool keepWaiting => !_done;
+
+        private async Task Send(string url, byte[] postData)
+        {
+            try
+            {
+                using (var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url))
+                {
+                    if (postData != null)
+                    {
+                        request.Content = new ByteArrayContent(postData);
+                        request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                    }
+                    using (var response = await _client.SendAsync(request, _cancel.Token).ConfigureAwait(false))
+                    {
+                        bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            error = $"{(int)response.StatusCode} {response.ReasonPhrase}";
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
+            }
+            finally
+            {
+                _done = true;
+            }
+        }
+
+        public void Dispose()
+        {
+            _cancel.Cancel();
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+    }
+}
