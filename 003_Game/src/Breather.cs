@@ -49,7 +49,7 @@ public class Breather : MonoBehaviour
 	
 	IEnumerator DelayedStart()
 	{
-		yield return new WaitForSecondsRealTime(StartDelay);
+		yield return new WaitForSecondsRealtime(StartDelay);
 
 		Breath();
 	}

@@ -150,9 +150,9 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager
 
         appearanceObj.gameObject.SetActive(true);
         appearanceObj.Show(true);
-        yield return new WaitForSecondsRealTime(2.6f);
+        yield return new WaitForSecondsRealtime(2.6f);
         appearanceObj.Show(false);
-        yield return new WaitForSecondsRealTime(1f);
+        yield return new WaitForSecondsRealtime(1f);
         appearanceObj.gameObject.SetActive(false);
     }
 
@@ -182,7 +182,7 @@ public class GameUIManager : MonoSingleton<GameUIManager>, IGameUIManager
 
     private IEnumerator DelayedShowGameUI()
     {
-        yield return new WaitForSecondsRealTime(0.1f);
+        yield return new WaitForSecondsRealtime(0.1f);
 
         _levelUpTextAppearance.Show(false);
     }

@@ -45,7 +45,7 @@ public class ScaleAppearance : MonoBehaviour
 		LeanTweenType ease = _easeBack ? LeanTweenType.easeOutBack : LeanTweenType.easeOutExpo;
 		for (int i = 0; i < _subObjectsScale.Length; i++)
 		{
-			yield return new WaitForSecondsRealTime(_fullAppearanceDuration / _subObjectsScale.Length);
+			yield return new WaitForSecondsRealtime(_fullAppearanceDuration / _subObjectsScale.Length);
 			LeanTween.scale(_subObjectsScale[i], Vector3.one, _duration).setEase(ease).setIgnoreTimeScale(_ignoreTimeScale);
 		}
 

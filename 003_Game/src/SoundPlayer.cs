@@ -1,5 +1,4 @@
 using System.Linq;
-using ColorGarden.Audio;
 using UnityEngine;
 
 public class SoundPlayer : MonoBehaviour

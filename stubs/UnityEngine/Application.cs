@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Application, SystemInfo, Screen, Input and Random: values the host sets or the machine gives (own code).
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -33,6 +34,14 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
+        private static string _persistentDataPath = Path.Combine(Path.GetTempPath(), "persistent");
+
+        public static string persistentDataPath
+        {
+            get { return Directory.CreateDirectory(_persistentDataPath).FullName; }
+            internal set { _persistentDataPath = value; }
+        }
+
         public static string version { get; internal set; } = "1.0";
         public static string productName { get; internal set; } = "Game";
         public static int targetFrameRate { get; set; } = -1;

@@ -1,5 +1,11 @@
 // Stand-in for Unity asset types: text assets and blank placeholder art that keeps its sizes and colours (own code written from the game's calls).
+using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -48,6 +54,51 @@ namespace UnityEngine
         public void Apply()
         {
         }
+
+        public byte[] EncodeToPNG()
+        {
+            var raw = new byte[(width * 4 + 1) * height];
+            using (var png = new MemoryStream())
+            {
+                png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+                var header = new byte[13];
+                BinaryPrimitives.WriteInt32BigEndian(header, width);
+                BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+                header[8] = 8;
+                header[9] = 6;
+                Chunk(png, "IHDR", header);
+                using (var data = new MemoryStream())
+                {
+                    using (var zlib = new ZLibStream(data, CompressionLevel.Optimal, true))
+                    {
+                        zlib.Write(raw);
+                    }
+                    Chunk(png, "IDAT", data.ToArray());
+                }
+                Chunk(png, "IEND", new byte[0]);
+                return png.ToArray();
+            }
+        }
+
+        private static void Chunk(Stream png, string type, byte[] data)
+        {
+            var body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            var number = new byte[4];
+            BinaryPrimitives.WriteInt32BigEndian(number, data.Length);
+            png.Write(number);
+            png.Write(body);
+            uint crc = 0xFFFFFFFF;
+            foreach (var b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc >> 1) ^ (0xEDB88320 & (0 - (crc & 1)));
+                }
+            }
+            BinaryPrimitives.WriteUInt32BigEndian(number, ~crc);
+            png.Write(number);
+        }
     }
 
     public class RenderTexture : Texture
@@ -71,7 +122,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
+        public Texture2D texture { get; internal set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f, uint extrude = 0, SpriteMeshType meshType = SpriteMeshType.Tight)
         {

@@ -46,20 +46,26 @@ namespace UnityEngine
             set { _scaleFactor = value; }
         }
 
+        [field: SerializeField]
         public Camera worldCamera { get; set; }
 
+        [field: SerializeField]
         public RenderMode renderMode { get; set; }
     }
 
     public class CanvasGroup : Behaviour
     {
+        [field: SerializeField]
         public float alpha { get; set; } = 1f;
+        [field: SerializeField]
         public bool interactable { get; set; } = true;
+        [field: SerializeField]
         public bool blocksRaycasts { get; set; } = true;
     }
 
     public class SpriteRenderer : Behaviour
     {
+        [field: SerializeField]
         public Color color { get; set; } = Color.white;
     }
 
@@ -67,8 +73,11 @@ namespace UnityEngine
     {
         private int _playFrame = -1;
 
+        [field: SerializeField]
         public AudioClip clip { get; set; }
+        [field: SerializeField]
         public float volume { get; set; } = 1f;
+        [field: SerializeField]
         public float pitch { get; set; } = 1f;
 
         public bool isPlaying => _playFrame == Time.frameCount;

@@ -14,6 +14,7 @@ namespace UnityEngine
     internal sealed class SceneData
     {
         public static readonly SceneData DontDestroy = new SceneData(-1, "DontDestroyOnLoad");
+        public static readonly SceneData Assets = new SceneData(-1, "Assets");
         public static readonly List<SceneData> Scenes = new List<SceneData>();
         public static SceneData Active;
         public static SceneData Building;
@@ -110,12 +111,12 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> _messages = new Dictionary<(Type, string), MethodInfo>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<MonoBehaviour> _pendingAwake = new List<MonoBehaviour>();
+        private static readonly List<(Component, Type[])> _pendingFill = new List<(Component, Type[])>();
         private static readonly List<Object> _destroyQueue = new List<Object>();
         private static readonly List<(float, Object)> _delayedDestroys = new List<(float, Object)>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Type> _fillChain = new List<Type>();
         internal static readonly Type[] Art = { typeof(Sprite), typeof(Texture), typeof(Material), typeof(AudioClip) };
-        private static long _seq;
         private const float FixedStep = 0.02f;
         private static float _fixedTime;
         public static readonly MainThreadContext Context = new MainThreadContext();
@@ -138,7 +139,14 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = go;
             go._components.Add(c);
-            Fill(c, go);
+            if (SceneData.Building != null)
+            {
+                _pendingFill.Add((c, _fillChain.ToArray()));
+            }
+            else
+            {
+                Fill(c, go);
+            }
             if (c is MonoBehaviour mb)
             {
                 Register(mb);
@@ -151,12 +159,19 @@ namespace UnityEngine
         {
             var attr = mb.GetType().GetCustomAttribute<DefaultExecutionOrder>(true);
             mb._order = attr?.order ?? 0;
-            mb._seq = ++_seq;
             int i = _behaviours.FindLastIndex(b => b._order <= mb._order) + 1;
             _behaviours.Insert(i, mb);
-            if (SceneData.Building != null)
+        }
+
+        public static void FillPending()
+        {
+            while (_pendingFill.Count > 0)
             {
-                _pendingAwake.Add(mb);
+                var (c, chain) = _pendingFill[0];
+                _pendingFill.RemoveAt(0);
+                _fillChain.AddRange(chain);
+                Fill(c, c.gameObject);
+                _fillChain.Clear();
             }
         }
 
@@ -176,11 +191,19 @@ namespace UnityEngine
             {
                 return;
             }
+            if (mb.transform.root.gameObject._scene == SceneData.Assets)
+            {
+                return;
+            }
             bool active = mb._gameObject.activeInHierarchy;
             if (active && !mb._awoken)
             {
                 if (SceneData.Building != null)
                 {
+                    if (!_pendingAwake.Contains(mb))
+                    {
+                        _pendingAwake.Add(mb);
+                    }
                     return;
                 }
                 mb._awoken = true;
@@ -452,7 +475,8 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields(target.GetType()))
             {
-                if (f.GetValue(target) != null || f.GetCustomAttributes().Any(a => a is HideInInspector || a.GetType().Name.StartsWith("Inject")))
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null
+                    || f.GetCustomAttributes().Any(a => a is HideInInspector || a.GetType().Name.StartsWith("Inject")))
                 {
                     continue;
                 }
@@ -470,17 +494,21 @@ namespace UnityEngine
                 {
                     value = Activator.CreateInstance(ft);
                 }
-                else if (ft.IsAbstract || ft.IsInterface || _fillChain.Contains(ft))
+                else if (ft.IsAbstract || ft.IsInterface)
                 {
                     continue;
                 }
                 else if (ft == typeof(GameObject) && owner != null)
                 {
-                    value = Child(owner, f.Name);
+                    value = Child(owner, f);
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && owner != null)
                 {
-                    value = AddComponent(Child(owner, f.Name), ft);
+                    value = (IsPrefab(f) ? null : Existing(ft, target)) ?? (_fillChain.Contains(ft) ? null : AddComponent(Child(owner, f), ft));
+                }
+                else if (_fillChain.Contains(ft))
+                {
+                    continue;
                 }
                 else if (typeof(ScriptableObject).IsAssignableFrom(ft))
                 {
@@ -502,10 +530,29 @@ namespace UnityEngine
             }
         }
 
-        private static GameObject Child(GameObject owner, string fieldName)
+        private static Component Existing(Type type, object target)
         {
-            var go = new GameObject(fieldName.StartsWith("<") ? fieldName.Substring(1, fieldName.IndexOf('>') - 1) : fieldName);
-            go.transform.SetParent(owner.transform, false);
+            return type.Assembly == typeof(Object).Assembly ? null : SceneData.Loaded.SelectMany(s => s.Roots.ToList())
+                .SelectMany(r => Tree(r, true)).Where(g => !g._filled).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null && c.GetType() == type && !ReferenceEquals(c, target));
+        }
+
+        private static bool IsPrefab(FieldInfo field)
+        {
+            return field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        private static GameObject Child(GameObject owner, FieldInfo field)
+        {
+            var name = field.Name.StartsWith("<") ? field.Name.Substring(1, field.Name.IndexOf('>') - 1) : field.Name;
+            var go = new GameObject(name) { _filled = true };
+            if (IsPrefab(field))
+            {
+                go.MoveToScene(SceneData.Assets);
+            }
+            else
+            {
+                go.transform.SetParent(owner.transform, false);
+            }
             return go;
         }
 
@@ -557,8 +604,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<object, object> map)
         {
-            var go = new GameObject(source.name);
-            go._active = source._active;
+            var go = new GameObject(source.name) { _active = source._active, _filled = source._filled };
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (var c in source._components.Skip(1).Where(c => !c._destroyed))

@@ -30,6 +30,11 @@ namespace UnityEngine
             Application.systemLanguage = language;
         }
 
+        public static void SetPersistentDataPath(string path)
+        {
+            Application.persistentDataPath = path;
+        }
+
         public static void RegisterScene(int buildIndex, string name, Action build)
         {
             SceneManager.Builders[buildIndex] = (name, build);
@@ -39,6 +44,7 @@ namespace UnityEngine
         {
             Engine.Context.ThreadId = Environment.CurrentManagedThreadId;
             SynchronizationContext.SetSynchronizationContext(Engine.Context);
+            SceneManager.Load(0, false);
             var methods = assemblies.SelectMany(a => a.GetTypes())
                 .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)) && m.GetParameters().Length == 0);
@@ -53,7 +59,6 @@ namespace UnityEngine
                     Debug.LogException(e.InnerException ?? e);
                 }
             }
-            SceneManager.Load(0, false);
         }
 
         public static void RunFrame()
@@ -74,6 +79,10 @@ namespace UnityEngine
         public static void Quit()
         {
             Engine.Broadcast("OnApplicationQuit");
+            foreach (var root in RootObjects)
+            {
+                Engine.DestroyNow(root);
+            }
         }
 
         public static IEnumerable<GameObject> RootObjects

@@ -112,6 +112,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> _components = new List<Component>();
         internal bool _active = true;
+        internal bool _filled;
         internal SceneData _scene;
 
         public GameObject() : this("New Game Object")
@@ -138,6 +139,11 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return this; }
+        }
+
+        public bool activeSelf
+        {
+            get { return _active; }
         }
 
         public bool activeInHierarchy
@@ -263,7 +269,6 @@ namespace UnityEngine
         internal bool _started;
         internal bool _onEnabled;
         internal int _order;
-        internal long _seq;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

@@ -42,7 +42,6 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public decimal localizedPrice { get; set; }
-        public string localizedPriceString { get; set; } = "";
         public string isoCurrencyCode { get; set; } = "";
     }
 

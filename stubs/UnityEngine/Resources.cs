@@ -51,6 +51,10 @@ namespace UnityEngine
             {
                 var art = (Object)Activator.CreateInstance(type, true);
                 art.name = Path.GetFileName(path);
+                if (art is Sprite sprite)
+                {
+                    sprite.texture = (Texture2D)Placeholder(typeof(Texture2D), path);
+                }
                 return art;
             });
         }

@@ -105,10 +105,8 @@ namespace UnityEngine.SceneManagement
             {
                 Debug.LogException(e);
             }
-            finally
-            {
-                SceneData.Building = null;
-            }
+            Engine.FillPending();
+            SceneData.Building = null;
             Engine.AwakePending();
             if (SceneData.Active != old)
             {

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Game.BELBEREL_Engine.Scripts.Meta;
 using Game.Scripts.UI.GameTopPanel;
 using Infra.Controllers.Core;
 using UnityEngine;

@@ -1,11 +1,8 @@
 using Assets.Core.LorleNia.Scripts.Meta;
 using Assets.Scripts;
-using ColorGarden.Analytics.AnalyticsBase.Data;
 using ColorGarden.Api;
-using ColorGarden.GameLogic;
 using ColorGarden.Lobby.Controllers;
 using ColorGarden.Lobby.Controllers.Results;
-using ColorGarden.Log;
 using ColorGarden.Player;
 using Core.Utils;
 using Game;
@@ -13,8 +10,6 @@ using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.Scripts.Game.CustomViews;
 using Game.Scripts.Model;
-using Game.Scripts.Model.MapData;
-using Game.Scripts.Model.TileData;
 using Game.Scripts.UI;
 using Game.Scripts.UI.Game;
 using Game.Scripts.UI.GameTopPanel;
@@ -115,7 +110,7 @@ namespace ColorGarden.TileBuilder
 
         private void Initialize()
         {
-            GameUIManager.instance.SetState(ScreenStates.GameMode);
+            GameUIManager.instance.SetState(ScreenStates.Game);
             _startPlayTime = UnityEngine.Time.realtimeSinceStartup;
             _isColored = false;
 
@@ -345,7 +340,7 @@ namespace ColorGarden.TileBuilder
         
         private bool TryToBuyDecoration(float price)
         {
-            double coins = GameManager.instance.GetPaidCoinsAmount() + price;
+            double coins = GameManager.instance.GetPaidCoinsAmount() - price;
             if (coins < 0)
             {
                 return false;

@@ -1,6 +1,7 @@
 using TMPro;
 
 using UnityEngine;
+using UnityEngine.UI;
 
 
 namespace ColorGarden
@@ -13,10 +14,14 @@ namespace ColorGarden
 
         [SerializeField] private TextMeshProUGUI _priceLabel;
 
+        [SerializeField] private Button _buyButton;
+
         #endregion
 
 
         #region Public Methods
+
+        public Button BuyButton => _buyButton;
 
         public void SetAmount(string amountText)
         {

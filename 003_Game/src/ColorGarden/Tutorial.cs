@@ -28,7 +28,7 @@ namespace ColorGarden
                {
                     IsInTutorial = true;
                     MainUI.instance.TutorialBlocker.BlockEverything();
-                    _tileBackButtonTutorial.SetActive(active: false);
+                    _tileBackButtonTutorial.SetActive(isActive: false);
                } else
                {
                     MainUI.instance.TutorialBlocker.SetBlockerOff();
@@ -283,7 +283,7 @@ namespace ColorGarden
 
           IEnumerator LookForUncompletedTiles()
           {
-               yield return new WaitForSecondsRealTime(2f);
+               yield return new WaitForSecondsRealtime(2f);
 
                var blockButtons = _gameTileSelectorTutorial.GetTileButtons();
 
@@ -305,7 +305,7 @@ namespace ColorGarden
                }
 
                // small delay
-               yield return new WaitForSecondsRealTime(0.5f);
+               yield return new WaitForSecondsRealtime(0.5f);
 
                // recheck the condition again (sometimes user clicks the button, so we need to stop the hand
                if (button == null || !button.isActiveAndEnabled || button.IsSelected)

@@ -60,6 +60,7 @@ namespace UnityEngine.UI
             set { _fillAmount = Mathf.Clamp01(value); }
         }
 
+        [field: SerializeField]
         public float alphaHitTestMinimumThreshold { get; set; }
     }
 
@@ -195,6 +196,7 @@ namespace UnityEngine.EventSystems
 
 namespace TMPro
 {
+    using System;
     using UnityEngine;
 
     public class TextMeshProUGUI : UnityEngine.UI.Graphic
@@ -211,8 +213,21 @@ namespace TMPro
 
     public class TMP_InputField : UnityEngine.UI.Selectable
     {
+        [Serializable]
+        public class SubmitEvent : UnityEngine.Events.UnityEvent<string>
+        {
+        }
+
         [SerializeField]
         private string _text = "";
+        [SerializeField]
+        private SubmitEvent _onEndEdit = new SubmitEvent();
+
+        public SubmitEvent onEndEdit
+        {
+            get { return _onEndEdit; }
+            set { _onEndEdit = value; }
+        }
 
         public string text
         {

@@ -38,7 +38,7 @@ namespace ColorGarden.Lobby.Controllers
             CreateAndStart<SaveDataController>();
 
             ShowMapNavigator(true, _data.LobbyState == LobbyState.FromTile);
-            GameUIManager.instance.SetState(ScreenStates.Main);
+            GameUIManager.instance.SetState(ScreenStates.World);
 
             if (_data.LobbyState == LobbyState.FromTile)
             {

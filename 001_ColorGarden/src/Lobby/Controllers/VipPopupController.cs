@@ -68,7 +68,7 @@ namespace ColorGarden.Lobby.Controllers
             _bottomPanelView.UpdateLobbyButtons(false);
             
             _gameUIManager.SetGradientBottomColor(_vipPopupView.Gradient);
-            AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Open, PurchaseStoreType.VIP, _triggeredBy);
+            AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Open, PurchaseStoreType.VipStore, _triggeredBy);
         }
 
         
@@ -78,7 +78,7 @@ namespace ColorGarden.Lobby.Controllers
             _topPanelView.ShowCurrencyBar(true);
             _bottomPanelView.UpdateLobbyButtons(true);
             _topPanelView.HandleLockedMap();
-            AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Close, PurchaseStoreType.VIP, "CloseSubscriptionPurchasePopup");
+            AnalyticsManager.SendPurchaseStorePopupEvent(AnalyticsPurchaseStorePopupAction.Close, PurchaseStoreType.VipStore, "CloseSubscriptionPurchasePopup");
         }
 
         private void VipPopupOnClosed()

@@ -6,8 +6,6 @@ using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
 using UnityEngine;
 using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.Data.Types;
-using Game.BELBEREL_Engine.Scripts.ViewModels;
-using Game.BELBEREL_Engine.Scripts.Tutorials;
 using ColorGarden;
 
 namespace Assets.Scripts

@@ -4,12 +4,10 @@ using Game.BELBEREL_Engine.Scripts.Common;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.BELBEREL_Engine.Scripts.Data.Types;
 using Game.BELBEREL_Engine.Scripts.EtoE2Migration;
-using Game.BELBEREL_Engine.Scripts.Tutorials;
 
 using UnityEngine;
 using Game.Scripts.Model;
 using Zenject;
-using Game.Scripts.UI.LoadingScreen;
 using ColorGarden;
 
 namespace Assets.Scripts

@@ -132,7 +132,7 @@ namespace Game.Scripts.Game
                 return _vipSubscriptionConfig.VipEnergyPerDurationMultiplier;
             }
 
-            return 0;
+            return 1;
         }
 
         private float GetVIPCoinsRate()

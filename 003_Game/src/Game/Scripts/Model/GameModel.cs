@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Core.LorleNia.Scripts.Meta;
 using Assets.Game.BELBEREL_Engine.Scripts.Data;
-using Assets.Game.BELBEREL_Engine.Scripts.Model;
 using Assets.Scripts;
 using ColorGarden;
 using Core.LorleNia.Scripts.Engine;

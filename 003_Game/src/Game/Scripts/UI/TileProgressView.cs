@@ -3,13 +3,7 @@
  * own GameObject.
  */
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.BELBEREL_Engine.Scripts.Core;
-using Game.BELBEREL_Engine.Scripts.Services;
-using Game.BELBEREL_Engine.Scripts.Extensions;
-using Game.BELBEREL_Engine.Scripts.OLD.ScoreSystem;
-using Game.BELBEREL_Engine.Scripts.Services.Interface;
 using RotaryHeart.Lib.SerializableDictionary;
-using Scripts.UI.Popups.Settings;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Game.Scripts.Game.Config;
 using UnityEngine;
 using Zenject;
 

@@ -2,7 +2,6 @@ using System;
 using Core.LorleNia.Scripts.Engine;
 using UnityEngine;
 using Assets.Core.LorleNia.Scripts.Meta;
-using Game.Scripts.UI.Popups.Purchase;
 using Game.Scripts.Data;
 using Game.Scripts.Game;
 

@@ -9,17 +9,14 @@
 using Assets;
 using Assets.Core.LorleNia.Scripts.Meta;
 using Game.BELBEREL_Engine.Scripts.Common;
-using Game.BELBEREL_Engine.Scripts.Cultures;
 using Game.BELBEREL_Engine.Scripts.Data;
 using Game.Scripts.Data;
-using Game.Scripts.Economy;
 using Game.Scripts.Game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Zenject;
-using static VirtualShopFeatures.VirtualStoreItem;
 using Assets.Scripts;
 using Core.LorleNia.Scripts.Engine;
 

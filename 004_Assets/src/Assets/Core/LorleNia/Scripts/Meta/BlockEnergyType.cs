@@ -8,5 +8,6 @@ namespace Assets.Core.LorleNia.Scripts.Meta
         FreeTimerRewardEnergy,
         OfflineUpdateEnergy,
         Package,
+        TileAccess, Link, FreeEconomy, Purchase, Free, Main
     }
 }

@@ -1,4 +1,3 @@
-using JellyTools.Unity_Extensions;
 using UnityEngine;
 
 #region

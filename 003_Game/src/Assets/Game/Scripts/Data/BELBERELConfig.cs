@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Game.Scripts.Data
+{
+    public class BELBERELConfig : ScriptableObject
+    {
+    }
+}

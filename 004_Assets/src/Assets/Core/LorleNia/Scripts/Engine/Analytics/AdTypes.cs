@@ -1,0 +1,8 @@
+namespace Assets.Core.LorleNia.Scripts.Engine.Analytics
+{
+    public enum AdTypes
+    {
+        Interstitial,
+        RV
+    }
+}
