@@ -10,8 +10,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
@@ -24,17 +22,17 @@ namespace UnityEngine
         Chinese = 6,
         English = 10,
         ChineseSimplified = 40,
-        ChineseTraditional = 41,
-        Unknown = 42
+        ChineseTraditional = 41
     }
 
     public static class Application
     {
+        private static string _persistentDataPath = Path.Combine(Path.GetTempPath(), "persistent");
+
         public delegate void AdvertisingIdentifierCallback(string advertisingId, bool trackingEnabled, string errorMsg);
 
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
-        private static string _persistentDataPath = Path.Combine(Path.GetTempPath(), "persistent");
 
         public static string persistentDataPath
         {
@@ -42,8 +40,8 @@ namespace UnityEngine
             internal set { _persistentDataPath = value; }
         }
 
-        public static string version { get; internal set; } = "1.0";
-        public static string productName { get; internal set; } = "Game";
+        public static string version => "1.0";
+        public static string productName => "Game";
         public static int targetFrameRate { get; set; } = -1;
 
         public static bool isEditor

@@ -1,4 +1,4 @@
-// Stand-in for Unity asset types: text assets and blank placeholder art that keeps its sizes and colours (own code written from the game's calls).
+// Stand-in for Unity asset types: text assets and blank placeholder art (textures keep their size and encode to PNG) (own code).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's script attributes (serialization, inspector, execution order, start-up hooks) (own code).
+// Stand-in for Unity's script attributes (serialization, inspector, execution order, start-up hooks, UnityEngine.Serialization) (own code).
 using System;
 
 namespace UnityEngine
@@ -23,13 +23,6 @@ namespace UnityEngine
     public sealed class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    public sealed class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
         {
         }
     }

@@ -1,15 +1,13 @@
-// Stand-in for Unity's scene components (Camera, Canvas, CanvasGroup, AudioSource, SpriteRenderer), AnimationCurve and the drawing statics GL/Graphics (own code).
+// Stand-in for Unity's scene components (Camera, Canvas, CanvasGroup, AudioSource, SpriteRenderer), AnimationCurve, GL/Graphics and the UnityEngine.Rendering namespace (own code).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public enum TextureFormat

@@ -6,7 +6,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 
 namespace UnityEngine
@@ -221,7 +220,7 @@ namespace UnityEngine
             }
             if (!mb._gameObject.activeInHierarchy)
             {
-                StopCoroutines(mb, null);
+                StopCoroutines(mb);
             }
         }
 
@@ -420,7 +419,7 @@ namespace UnityEngine
                     mb._onEnabled = false;
                     Send(mb, "OnDisable");
                 }
-                StopCoroutines(mb, null);
+                StopCoroutines(mb);
                 if (mb._awoken)
                 {
                     Send(mb, "OnDestroy");
@@ -713,9 +712,9 @@ namespace UnityEngine
             return co;
         }
 
-        public static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
+        public static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var co in _coroutines.Where(c => c.Owner == (object)owner && (routine == null || c.Root == routine)))
+            foreach (var co in _coroutines.Where(c => ReferenceEquals(c.Owner, owner)))
             {
                 co.Done = true;
             }

@@ -1,4 +1,4 @@
-// The engine side of the host program: what Unity's player does outside scripts (settings, scenes, the frame loop, app events).
+// Stand-in for the Unity player's native side, driven by the host: settings, scenes per build index, the frame loop, app events (own code).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -115,20 +115,12 @@ namespace UnityEngine
         internal bool _filled;
         internal SceneData _scene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             _name = name;
             _scene = SceneData.Current;
             _scene.Roots.Add(this);
             _components.Add(new RectTransform { _gameObject = this });
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform
@@ -226,17 +218,6 @@ namespace UnityEngine
         {
             return _gameObject.GetComponent<T>();
         }
-
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
     }
 
     public class Behaviour : Component
@@ -280,14 +261,9 @@ namespace UnityEngine
             routine?.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Engine.StopCoroutines(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
-            Engine.StopCoroutines(this, null);
+            Engine.StopCoroutines(this);
         }
 
         public static void print(object message)
@@ -300,12 +276,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            var so = (T)Activator.CreateInstance(typeof(T), true);
             Engine.Fill(so, null);
             return so;
         }

@@ -12,7 +12,7 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         internal readonly SceneData _data;
 
@@ -22,13 +22,7 @@ namespace UnityEngine.SceneManagement
         }
 
         public int buildIndex => _data?.BuildIndex ?? -1;
-        public string name => _data?.Name;
         public GameObject[] GetRootGameObjects() => _data?.Roots.ToArray() ?? new GameObject[0];
-        public static bool operator ==(Scene a, Scene b) => a._data == b._data;
-        public static bool operator !=(Scene a, Scene b) => a._data != b._data;
-        public bool Equals(Scene other) => _data == other._data;
-        public override bool Equals(object o) => o is Scene s && Equals(s);
-        public override int GetHashCode() => _data?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Time and Debug: frame clock advanced by the engine loop, and logging to the console (own code).
+// Stand-in for UnityEngine.Time, Debug and Logger: frame clock advanced by the engine loop, and logging to the console (own code).
 using System;
 using System.Diagnostics;
 

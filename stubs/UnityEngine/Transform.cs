@@ -67,11 +67,6 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             var local = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
@@ -159,20 +154,6 @@ namespace UnityEngine
             {
                 Engine.SyncTree(go);
             }
-        }
-
-        public Transform Find(string path)
-        {
-            var t = this;
-            foreach (var part in path.Split('/'))
-            {
-                t = t._children.Find(c => c.name == part);
-                if (t == null)
-                {
-                    return null;
-                }
-            }
-            return t;
         }
 
         public IEnumerator GetEnumerator()

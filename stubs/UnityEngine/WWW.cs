@@ -2,7 +2,6 @@
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -14,10 +13,6 @@ namespace UnityEngine
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private volatile bool _done;
 
-        public WWW(string url) : this(url, null)
-        {
-        }
-
         public WWW(string url, byte[] postData)
         {
             _ = Send(url, postData);
@@ -25,8 +20,6 @@ namespace UnityEngine
 
         public bool isDone => _done;
         public string error { get; private set; }
-        public byte[] bytes { get; private set; } = new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
         public override bool keepWaiting => !_done;
 
         private async Task Send(string url, byte[] postData)
@@ -42,7 +35,6 @@ namespace UnityEngine
                     }
                     using (var response = await _client.SendAsync(request, _cancel.Token).ConfigureAwait(false))
                     {
-                        bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         if (!response.IsSuccessStatusCode)
                         {
                             error = $"{(int)response.StatusCode} {response.ReasonPhrase}";

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI: graphics that keep their state, and a Button that invokes onClick when pointer-clicked while interactable (own code).
+// Stand-in for UnityEngine.UI, UnityEngine.EventSystems and TMPro: graphics and texts that keep their state, a Button that invokes onClick when clicked while interactable (own code).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
