@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 
         public virtual Material material
         {
-            get { return _material; }
+            get { return _material ? _material : (_material = new Material()); }
             set { _material = value; }
         }
     }
