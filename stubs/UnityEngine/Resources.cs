@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -94,7 +95,8 @@ namespace UnityEngine
         private static readonly JsonSerializerSettings _settings = new JsonSerializerSettings
         {
             ContractResolver = new FieldsResolver(),
-            ObjectCreationHandling = ObjectCreationHandling.Replace
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            Converters = { new ArtConverter() }
         };
 
         public static T FromJson<T>(string json)
@@ -105,6 +107,27 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, _settings);
+        }
+
+        // An art reference in an asset's JSON is the art's name: a blank placeholder of that name.
+        private sealed class ArtConverter : JsonConverter
+        {
+            public override bool CanWrite => false;
+
+            public override bool CanConvert(Type objectType)
+            {
+                return Engine.Art.Any(a => a.IsAssignableFrom(objectType));
+            }
+
+            public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+            {
+                var token = JToken.Load(reader);
+                return token.Type == JTokenType.String ? Resources.Placeholder(objectType, (string)token) : null;
+            }
+
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+            }
         }
 
         private sealed class FieldsResolver : DefaultContractResolver

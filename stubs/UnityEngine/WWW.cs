@@ -12,6 +12,7 @@ namespace UnityEngine
         private static readonly HttpClient _client = new HttpClient();
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
         private volatile bool _done;
+        private string _error;
 
         public WWW(string url, byte[] postData)
         {
@@ -19,7 +20,8 @@ namespace UnityEngine
         }
 
         public bool isDone => _done;
-        public string error { get; private set; }
+        // Set together with isDone, as the engine's is: a coroutine never sees an error on a request still running.
+        public string error => _done ? _error : null;
         public override bool keepWaiting => !_done;
 
         private async Task Send(string url, byte[] postData)
@@ -37,14 +39,14 @@ namespace UnityEngine
                     {
                         if (!response.IsSuccessStatusCode)
                         {
-                            error = $"{(int)response.StatusCode} {response.ReasonPhrase}";
+                            _error = $"{(int)response.StatusCode} {response.ReasonPhrase}";
                         }
                     }
                 }
             }
             catch (Exception e)
             {
-                error = e.Message;
+                _error = e.Message;
             }
             finally
             {
