@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Purchasing;
@@ -17,6 +18,7 @@ namespace ColorGarden
         [SerializeField] private UnityEvent<Product, PurchaseFailureReason> _onPurchaseFailed;
 
         private string _pendingProductId;
+        private ProductPair[] _prices;
 
         public event Action Closed;
         public event Action Purchased;
@@ -47,6 +49,7 @@ namespace ColorGarden
                     (PurchasePackages.LARGE_PACKS_ID, _config.LargePacksAmount)
                 };
 
+            _prices = items.Select(i => new ProductPair { ProducId = i.Item1, ProductReward = (int)i.Item2 }).ToArray();
             foreach (var (productId, amount) in items)
             {
                 var item = Instantiate(_itemPrefab, _itemsContainer);
@@ -62,7 +65,11 @@ namespace ColorGarden
             CodelessIAPStoreListener.IAPFailed -= OnIAPFailed;
         }
 
-        public void Open(string triggeredBy) => gameObject.SetActive(true);
+        public void Open(string triggeredBy)
+        {
+            gameObject.SetActive(true);
+            AnalyticsManager.CurrentProductPrices = _prices;
+        }
 
         private void Close()
         {

@@ -23,15 +23,20 @@ namespace GameServicesTests
         }
 
         [Fact]
-        public async Task EventsReachTheServerBySqs_ByHttpPostWithSqsOff_PauseAndQuitEndTheSession()
+        public async Task EventsReachTheServerBySqs_ByHttpPostWithSqsOff_AStorePurchaseSendsInAppEvents_PauseAndQuitEndTheSession()
         {
+            Prepare(10, DateTime.Now);
             await using var server = await GameServer.Start();
             await using (var game = GameHost.Start(server.Url, Prefs))
             {
                 var start = await server.WaitFor("event:Session_Start");
                 Assert.Contains("/", start);
                 Assert.DoesNotContain("/events", start);
-                await game.WaitFor("auth result");
+                await game.ShowWhen("BlockBox", "_addEnergyButton");
+                game.Send("tap _addEnergyButton");
+                var store = await game.ShowWhen("PurchaseStore", "coins.small/_buyButton");
+                game.Send("tap " + store.First(l => l.Contains("coins.small/_buyButton")).Split(' ')[0]);
+                await server.WaitFor("event:InApp_Purchase", 2);
                 game.Send("pause", "resume");
                 await server.WaitFor("event:Session_End");
                 await game.Quit();
