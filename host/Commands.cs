@@ -122,8 +122,20 @@ namespace Host
                 }
                 var button = go.GetComponent<Button>();
                 var kind = button != null ? (button.IsInteractable() ? " [button]" : " [button, off]") : tappable ? " [tap]" : "";
-                Console.WriteLine(path + kind + (text == null ? "" : " \"" + text.Replace("\n", "\\n") + "\""));
+                Console.WriteLine(path + kind + State(go) + (text == null ? "" : " \"" + text.Replace("\n", "\\n") + "\""));
             }
+        }
+
+        // What the eye sees but no text tells: an image hidden or partly filled, a canvas's zoom, where a drag has moved what it holds.
+        private static string State(GameObject go)
+        {
+            var image = go.GetComponent<Image>();
+            var canvas = go.GetComponent<Canvas>();
+            var position = go.transform.localPosition;
+            return image != null && !image.enabled ? " [off]"
+                : image != null && image.type == Image.Type.Filled ? " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]"
+                : canvas != null ? " [scale " + canvas.scaleFactor.ToString("0.##", CultureInfo.InvariantCulture) + "]"
+                : go.transform.parent?.GetComponent<IDragHandler>() != null ? FormattableString.Invariant($" at ({position.x:0}, {position.y:0})") : "";
         }
 
         private static string Text(GameObject go)
