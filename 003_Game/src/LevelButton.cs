@@ -32,6 +32,7 @@ public class LevelButton : MonoBehaviour
     {
         _preview.texture = texture;
         Coords = coords;
+        name = $"LevelButton[{coords.x},{coords.y}]";
         _isLocked = locked;
         _vipLock.SetActive(locked);
         _costLabel.text = cost.ToString();

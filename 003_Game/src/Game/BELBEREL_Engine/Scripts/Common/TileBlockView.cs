@@ -33,6 +33,7 @@ namespace Game.BELBEREL_Engine.Scripts.Common
             _image.sprite = graphic;
             _numberLabel.text = (index + 1).ToString();
             SetColored(isColored);
+            SetHighlight(false);
         }
 
         public void SetColorPosition(Vector3 position)
