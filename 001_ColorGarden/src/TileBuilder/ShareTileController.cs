@@ -104,7 +104,7 @@ namespace ColorGarden.TileBuilder
             var paidCoins = _gameManager.GetPaidCoins();
             paidCoins.Amount += _shareCoins;
             _topPanelView.UpdateCoinsAmount(paidCoins.Amount);
-            _shareTileButton.ShareReward = 0;
+            _shareTileButton.ShareReward = _shareCoins = 0;
             
             _gameLogicView.GameModel.CurrentLevelState.DidShare = true;
             GameManager.instance.SaveTile(_gameLogicView.GameModel.CurrentLevelState);
