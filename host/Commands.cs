@@ -126,7 +126,7 @@ namespace Host
             }
         }
 
-        // What the eye sees but no text tells: an image hidden or partly filled, a canvas's zoom, where a drag has moved what it holds.
+        // What the eye sees but no text tells: an image hidden or partly filled, a root canvas's zoom, where a drag has moved what it holds.
         private static string State(GameObject go)
         {
             var image = go.GetComponent<Image>();
@@ -134,7 +134,7 @@ namespace Host
             var position = go.transform.localPosition;
             return image != null && !image.enabled ? " [off]"
                 : image != null && image.type == Image.Type.Filled ? " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]"
-                : canvas != null ? " [scale " + canvas.scaleFactor.ToString("0.##", CultureInfo.InvariantCulture) + "]"
+                : canvas != null && go.transform.parent == null ? " [scale " + canvas.scaleFactor.ToString("0.##", CultureInfo.InvariantCulture) + "]"
                 : go.transform.parent?.GetComponent<IDragHandler>() != null ? FormattableString.Invariant($" at ({position.x:0}, {position.y:0})") : "";
         }
 
