@@ -1,8 +1,10 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing): products from a catalogue file; every purchase answers unpaid unless a test sets the internal seam (own code).
+// Stand-in for Unity IAP (UnityEngine.Purchasing): products from a catalogue file, the codeless purchase button; every purchase answers unpaid unless a test sets the internal seam (own code).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace UnityEngine.Purchasing
 {
@@ -41,6 +43,7 @@ namespace UnityEngine.Purchasing
     public class ProductMetadata
     {
         public decimal localizedPrice { get; set; }
+        public string localizedPriceString { get; set; } = "";
         public string isoCurrencyCode { get; set; } = "";
     }
 
@@ -100,6 +103,54 @@ namespace UnityEngine.Purchasing
             product.transactionID = Guid.NewGuid().ToString("N");
             product.receipt = JsonConvert.SerializeObject(new { Store = "TestStore", TransactionID = product.transactionID, Payload = "" });
             IAPCompleted?.Invoke(productID, product.transactionID);
+        }
+    }
+
+    public class IAPButton : MonoBehaviour
+    {
+        public string productId;
+        public Text priceText;
+        public UnityEvent<Product> onPurchaseComplete = new UnityEvent<Product>();
+        public UnityEvent<Product, PurchaseFailureReason> onPurchaseFailed = new UnityEvent<Product, PurchaseFailureReason>();
+
+        private bool _pending;
+
+        private void Start()
+        {
+            GetComponent<Button>().onClick.AddListener(PurchaseProduct);
+            CodelessIAPStoreListener.IAPCompleted += OnCompleted;
+            CodelessIAPStoreListener.IAPFailed += OnFailed;
+            priceText.text = CodelessIAPStoreListener.Instance.GetProduct(productId).metadata.localizedPriceString;
+        }
+
+        private void OnDestroy()
+        {
+            CodelessIAPStoreListener.IAPCompleted -= OnCompleted;
+            CodelessIAPStoreListener.IAPFailed -= OnFailed;
+        }
+
+        private void PurchaseProduct()
+        {
+            _pending = true;
+            CodelessIAPStoreListener.Instance.InitiatePurchase(productId);
+        }
+
+        private void OnCompleted(string id, string transactionId)
+        {
+            if (_pending && id == productId)
+            {
+                _pending = false;
+                onPurchaseComplete.Invoke(CodelessIAPStoreListener.Instance.GetProduct(id));
+            }
+        }
+
+        private void OnFailed(string id, string reason)
+        {
+            if (_pending && id == productId)
+            {
+                _pending = false;
+                onPurchaseFailed.Invoke(CodelessIAPStoreListener.Instance.GetProduct(id), Enum.Parse<PurchaseFailureReason>(reason));
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the game's billing manager: checks the VIP subscription with the billing stand-in, which answers unpaid.
+// Stand-in for the game's billing manager: hands its product rewards to analytics and checks the VIP subscription with the billing stand-in, which answers unpaid.
 using System;
+using ColorGarden;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
@@ -12,6 +13,9 @@ public class IAPManager : MonoBehaviour
     [SerializeField]
     private string _subscriptionProductId = "";
 
+    [SerializeField]
+    private ProductPair[] _productPrices;
+
     public bool IsSubscribeChecked { get; private set; }
 
     public bool IsSubscribedAfterInit { get; set; }
@@ -19,6 +23,7 @@ public class IAPManager : MonoBehaviour
     private void Awake()
     {
         instance = this;
+        AnalyticsManager.CurrentProductPrices = _productPrices;
     }
 
     private void Start()
