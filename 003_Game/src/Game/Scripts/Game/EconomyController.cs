@@ -59,6 +59,7 @@ namespace Game.Scripts.Game
         public void UpdateHarvesting(float deltaTime)
         {
             UpdateHarvestingTimer(deltaTime);
+            UpdateHarvestingTickTimer(deltaTime);
         }
 
         private void UpdateHarvestingTimer(float deltaTime)
