@@ -121,7 +121,7 @@ namespace Host
                     continue;
                 }
                 var button = go.GetComponent<Button>();
-                var kind = button != null ? (button.IsInteractable() ? " [button]" : " [button, off]") : tappable ? " [tap]" : "";
+                var kind = button != null ? (button.IsInteractable() ? " [button]" : " [button, off]") : tappable ? " [tap]" : go.GetComponent<Image>() is { enabled: false } ? " [hidden]" : "";
                 Console.WriteLine(path + kind + (text == null ? "" : " \"" + text.Replace("\n", "\\n") + "\""));
             }
         }
