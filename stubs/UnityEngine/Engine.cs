@@ -531,8 +531,9 @@ namespace UnityEngine
 
         private static Component Existing(Type type, object target)
         {
-            return type.Assembly == typeof(Object).Assembly ? null : SceneData.Loaded.SelectMany(s => s.Roots.ToList())
-                .SelectMany(r => Tree(r, true)).Where(g => !g._filled).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null && c.GetType() == type && !ReferenceEquals(c, target));
+            var found = type.Assembly == typeof(Object).Assembly ? new List<Component>() : SceneData.Loaded.SelectMany(s => s.Roots.ToList())
+                .SelectMany(r => Tree(r, true)).Where(g => !g._filled).Select(g => g.GetComponent(type)).Where(c => c != null && c.GetType() == type && !ReferenceEquals(c, target)).Take(2).ToList();
+            return found.Count == 1 ? found[0] : null;
         }
 
         private static bool IsPrefab(FieldInfo field)
