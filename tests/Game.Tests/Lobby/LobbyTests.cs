@@ -172,6 +172,24 @@ namespace GameHostTests
         }
 
         [Fact]
+        public async Task TheCoinsButtonOpensTheCollectPopupWithTheHarvest_CollectAddsIt_CollectWithAnAdAddsItTimesTheMultiplier()
+        {
+            await using var server = await GameServer.Start();
+            await using var game = await Lobby(server, Progress(2, 10, harvest: 3));
+            game.Send("tap Coins/_collectButton");
+            await game.ShowWhen("CollectHarvestingPopup", "_coinsAmountText \"3.0\"");
+            game.Send("tap CollectHarvestingPopup/_collectButton");
+            await game.ShowWhen("_coinsLabel", "_coinsLabel \"103\"");
+            Assert.DoesNotContain(await game.Show("CollectHarvestingPopup"), l => l.Contains("_collectButton"));
+
+            game.Send("tap Coins/_collectButton");
+            await game.ShowWhen("CollectHarvestingPopup", "_watchAdAndMultiplyButton [button]");
+            game.Send("tap _watchAdAndMultiplyButton");
+            await game.WaitFor("[ads] rewarded video");
+            await game.ShowWhen("_coinsLabel", "_coinsLabel \"109\"");
+        }
+
+        [Fact]
         public async Task SettingsOpenAndCloseFromTheBottomBar_RateUsShowsOnceOnReturnFromATileWithSixStars()
         {
             await using var server = await GameServer.Start();

@@ -37,7 +37,6 @@ namespace Game.Scripts.UI.GameTopPanel
 
         public void SetReadyToCollect(bool isReadyToCollect)
         {
-            _collectButton.interactable = isReadyToCollect;
             _readyToCollectLabel.gameObject.SetActive(isReadyToCollect);
             _timerLabel.gameObject.SetActive(!isReadyToCollect);
         }
