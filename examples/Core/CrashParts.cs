@@ -17,9 +17,12 @@ namespace Core.Example
             _folder = folder;
         }
 
+        public bool FailReads;
+        public bool FailWrites;
+
         public bool Exists(string fileName) => File.Exists(Path.Combine(_folder, fileName));
-        public Stream OpenRead(string fileName) => File.OpenRead(Path.Combine(_folder, fileName));
-        public Stream OpenWrite(string fileName) => File.Create(Path.Combine(_folder, fileName));
+        public Stream OpenRead(string fileName) => FailReads ? throw new IOException("read failed") : File.OpenRead(Path.Combine(_folder, fileName));
+        public Stream OpenWrite(string fileName) => FailWrites ? throw new IOException("write failed") : File.Create(Path.Combine(_folder, fileName));
         public string[] GetFileNames(string fileNamePattern = null) => Directory.GetFiles(_folder, fileNamePattern ?? "*").Select(Path.GetFileNameWithoutExtension).ToArray();
 
         public bool Delete(string fileName)
@@ -29,11 +32,6 @@ namespace Core.Example
             File.Delete(Path.Combine(_folder, fileName));
             return true;
         }
-    }
-
-    public class PlatformInfoWriter : IPlatformInfoWriter
-    {
-        public void Write(TextWriter w) => w.Write($"{Environment.OSVersion}, .NET {Environment.Version}");
     }
 
     // "Sends" by keeping each crash in a list, then deletes it from storage.
@@ -65,5 +63,10 @@ namespace Core.Example
             }
             return Task.FromResult(ids.Length);
         }
+    }
+
+    public class PlatformInfoWriter : IPlatformInfoWriter
+    {
+        public void Write(TextWriter w) => w.Write($"{Environment.OSVersion}, .NET {Environment.Version}");
     }
 }

@@ -8,8 +8,8 @@ using System.Threading.Tasks;
 
 namespace Core.Example
 {
-    // Answers on 127.0.0.1 with "METHOD query body"; /slow waits 100 ms, /hold waits for Dispose, /fail gives 500.
-    public class LoopbackServer : IDisposable
+    // Answers on 127.0.0.1 with "METHOD query body"; /slow waits 100 ms, /hold waits for Release, /fail gives 500.
+    public sealed class LoopbackServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
         private readonly TaskCompletionSource<bool> _gate = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -27,8 +27,10 @@ namespace Core.Example
         }
 
         public string Url { get; }
+        public int MaxInFlight { get; private set; }
+        public SemaphoreSlim Arrived { get; } = new SemaphoreSlim(0);
 
-        public int MaxInFlight;
+        public void Release() => _gate.TrySetResult(true);
 
         private async Task Loop()
         {
@@ -49,6 +51,7 @@ namespace Core.Example
         {
             var count = Interlocked.Increment(ref _inFlight);
             lock (this) MaxInFlight = Math.Max(MaxInFlight, count);
+            Arrived.Release();
             try
             {
                 var request = context.Request;
@@ -69,7 +72,7 @@ namespace Core.Example
 
         public void Dispose()
         {
-            _gate.TrySetResult(true);
+            Release();
             _listener.Close();
         }
     }

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Core;
 using Core.Crashes;
 using Xunit;
+using Core.Example;
 
 namespace CoreTests
 {

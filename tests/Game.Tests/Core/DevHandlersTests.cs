@@ -7,6 +7,7 @@ using Core.Http.Dev;
 using XLog;
 using Xunit;
 using HttpMethod = Core.Http.HttpMethod;
+using Core.Example;
 
 namespace CoreTests
 {

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Core.Http;
 using Xunit;
 using HttpMethod = Core.Http.HttpMethod;
+using Core.Example;
 
 namespace CoreTests
 {
