@@ -69,7 +69,7 @@ namespace StoreTests
                 Assert.Empty(await game.Show("PurchaseStore"));
             }
 
-            game.Send("tap _storeButton", "tap colorgarden.coins.small/_buyButton");
+            game.Send("tap _storeButton", "tap _buyButton");
             await game.WaitFor("Purchase failed cause: PaymentDeclined");
             Assert.Equal(new[] { "GameUIManager/_purchaseFailedAppearance" }, await game.Show("_purchase"));
             Assert.EndsWith("_coinsLabel \"100\"", (await game.Show("_coinsLabel")).Single());
