@@ -1,6 +1,7 @@
 // The typed commands: what a player's finger and the phone would do, acted on between frames.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using ColorGarden;
@@ -111,7 +112,7 @@ namespace Host
 
         private static void Show(string filter)
         {
-            foreach (var go in EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject))
+            foreach (var go in ActiveObjects())
             {
                 var path = Path(go);
                 var text = Text(go);
@@ -143,6 +144,11 @@ namespace Host
             return go.GetComponent<Text>()?.text ?? go.GetComponent<TextMeshProUGUI>()?.text ?? go.GetComponent<TMP_InputField>()?.text;
         }
 
+        private static IEnumerable<GameObject> ActiveObjects()
+        {
+            return EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+        }
+
         private static string Path(GameObject go)
         {
             var parent = go.transform.parent;
@@ -151,7 +157,7 @@ namespace Host
 
         private static GameObject Find(string name)
         {
-            var all = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+            var all = ActiveObjects().ToList();
             var found = all.FirstOrDefault(g => Path(g) == name) ?? all.FirstOrDefault(g => Path(g).EndsWith("/" + name))
                 ?? all.FirstOrDefault(g => g.name.Equals(name, StringComparison.OrdinalIgnoreCase))
                 ?? all.FirstOrDefault(g => g.name.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0 && g.GetComponents<IPointerClickHandler>().Length > 0);
