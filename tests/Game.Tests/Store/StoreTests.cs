@@ -200,7 +200,7 @@ namespace StoreTests
                     Assert.EndsWith("_adsButtonLabel \"Ads Off\"", (await game.Show("_adsButtonLabel")).Single());
                 }
             }
-            Assert.Equal(1, Regex.Matches(await game.Quit(), @"\[ads\] interstitial").Count);
+            Assert.Single(Regex.Matches(await game.Quit(), @"\[ads\] interstitial"));
             var requests = await server.WaitFor("event:Ad_Clicked");
             Assert.Contains("event:Ad_Shown", requests);
         }
