@@ -13,17 +13,8 @@ using Xunit;
 namespace GameHostTests
 {
     // Jobs A1–A6 and B1: the game from its start, driven through the host against the server stand-in.
-    public class StartAndLobbyTests : IDisposable
+    public class StartAndLobbyTests : PrefsFolderTests
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("game-host").FullName;
-
-        private string Prefs => Path.Combine(_folder, "prefs.json");
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task AFirstRunSignsInShowsTheTermsAndAgreeLoadsTheGameScene_ASecondRunKeepsTheSessionAndShowsTheLobby()
         {

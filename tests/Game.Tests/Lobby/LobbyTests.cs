@@ -12,17 +12,8 @@ using Xunit;
 namespace GameHostTests
 {
     // Jobs B2–B9: the lobby of a player past the tutorial (progress prepared in the prefs), driven through the host against the server stand-in.
-    public class LobbyTests : IDisposable
+    public class LobbyTests : PrefsFolderTests
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("lobby").FullName;
-
-        private string Prefs => Path.Combine(_folder, "prefs.json");
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task TheWorldArrowsWrapInTheMapAndInTheGallery_AWorldShortOfStarsShowsItsLock()
         {
@@ -120,7 +111,7 @@ namespace GameHostTests
             game.Send("tap _rightButton");
             Assert.DoesNotContain(await game.ShowWhen("", "_titleLabel \"Garden\""), l => l.Contains("MapUnlock"));
             await game.Quit();
-            var worlds = JObject.Parse((string)JObject.Parse(File.ReadAllText(Prefs))["Player_Progress_2"])["WorldsPersistence"];
+            var worlds = SavedProgress()["WorldsPersistence"];
             Assert.True((bool)worlds["_worldStates"]["2_Garden"]["IsMapUnlocked"]);
         }
 
@@ -262,8 +253,7 @@ namespace GameHostTests
 
         private async Task<GameHost> Lobby(GameServer server, JObject progress, params string[] options)
         {
-            File.WriteAllText(Prefs, new JObject { ["TermsPopup_TermsAgreement"] = "1", ["Player_Progress_2"] = progress.ToString(Formatting.None) }.ToString());
-            var game = GameHost.Start(server.Url, Prefs, options);
+            var game = GameHost.Start(server.Url, WritePrefs(progress), options);
             await game.ShowWhen("Tiles", "WorldTile[3,2]");
             return game;
         }

@@ -11,17 +11,8 @@ using Xunit;
 namespace GameServicesTests
 {
     // Jobs E1–E5: analytics, notifications, localization, sounds and config, driven through the host against the server stand-in.
-    public class ServicesTests : IDisposable
+    public class ServicesTests : PrefsFolderTests
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("game-services").FullName;
-
-        private string Prefs => Path.Combine(_folder, "prefs.json");
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task EventsReachTheServerBySqs_ByHttpPostWithSqsOff_AStorePurchaseSendsInAppEvents_PauseAndQuitEndTheSession()
         {
@@ -157,7 +148,7 @@ namespace GameServicesTests
                     ["PaidCoins"] = new JObject { ["Amount"] = 100.0, ["CoinsPerMin"] = 1.0, ["LastAccumulationCoinsDate"] = DateTime.Now }
                 }
             };
-            File.WriteAllText(Prefs, new JObject { ["TermsPopup_TermsAgreement"] = "1", ["Player_Progress_2"] = progress.ToString() }.ToString());
+            WritePrefs(progress);
         }
 
         private static DateTime When(string scheduled)

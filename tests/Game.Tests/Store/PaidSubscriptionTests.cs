@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Threading.Tasks;
 using GameHostTests;
 using Xunit;
@@ -8,20 +6,13 @@ namespace StoreTests
 {
     // Job D2's paid subscription: billing is set to paid by this test, so the game runs in the test's own process.
     [Collection(InProcess.Name)]
-    public class PaidSubscriptionTests : IDisposable
+    public class PaidSubscriptionTests : PrefsFolderTests
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("game-paid").FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task D2_APaidSubscriptionSetsVipWithItsPacksCapAndCoinRate_SavesAndOpensTheVipStore_NoInterstitialForVip()
         {
             await using var server = await GameServer.Start();
-            var prefs = StoreTests.Prefs(_folder, 28, 100, "{\"StarsCollected\":9}", StoreTests.Tile("1_OutDoor", 3, 1, "{\"IsBoughtByEnergy\":true,\"EarnedStars\":1,\"StarsHarvestingAmount\":5}"));
+            var prefs = WritePrefs(StoreTests.Progress(28, 100, "{\"StarsCollected\":9}", StoreTests.Tile("1_OutDoor", 3, 1, "{\"IsBoughtByEnergy\":true,\"EarnedStars\":1,\"StarsHarvestingAmount\":5}")));
             using (var game = InProcessGame.Start(server.Url, prefs, true))
             {
                 await game.ShowWhen("_coinsPerMinLabel", "_coinsPerMinLabel \"6\"");
@@ -43,7 +34,7 @@ namespace StoreTests
                 await game.WaitFor("[host] quit");
                 Assert.DoesNotContain("[ads] interstitial", game.Output);
             }
-            var progress = StoreTests.Progress(prefs);
+            var progress = SavedProgress();
             Assert.Equal((true, 33, 7.0), ((bool)progress["IsSubscribed"], (int)progress["GameWealth"]["BlockEnergy"]["Amount"], (double)progress["GameWealth"]["PaidCoins"]["CoinsPerMin"]));
         }
     }

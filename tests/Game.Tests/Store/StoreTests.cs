@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -10,18 +9,11 @@ using Xunit;
 namespace StoreTests
 {
     // Jobs D1–D4 through the host: the store, the VIP popup, the out-of-coins and out-of-energy popups, interstitials and ad events.
-    public class StoreTests : IDisposable
+    public class StoreTests : PrefsFolderTests
     {
         private const string DecorationRow = "{\"CompletedHight\":2,\"EarnedStars\":1,\"IsBoughtByEnergy\":true,\"BlocksAlreadyDrawn\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":1},{\"x\":0,\"y\":1,\"z\":0}]}";
-        private readonly string _folder = Directory.CreateTempSubdirectory("game-store").FullName;
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
-        // Prefs of a player past the terms and the tutorial, with energy and coins that do not grow during a test, and the given progress fields.
-        internal static string Prefs(string folder, int energy, double coins, params string[] fields)
+        // Progress of a player past the tutorial, with energy and coins that do not grow during a test, and the given progress fields.
+        internal static JObject Progress(int energy, double coins, params string[] fields)
         {
             var day = DateTime.Now.AddDays(1).ToString("o");
             var progress = JObject.FromObject(new
@@ -37,14 +29,7 @@ namespace StoreTests
             {
                 progress.Merge(JObject.Parse(json));
             }
-            var file = Path.Combine(folder, "prefs.json");
-            File.WriteAllText(file, new JObject { ["TermsPopup_TermsAgreement"] = "1", ["Player_Progress_2"] = progress.ToString() }.ToString());
-            return file;
-        }
-
-        internal static JObject Progress(string prefs)
-        {
-            return JObject.Parse((string)JObject.Parse(File.ReadAllText(prefs))["Player_Progress_2"]);
+            return progress;
         }
 
         internal static string Tile(string map, int x, int y, string state)
@@ -59,7 +44,7 @@ namespace StoreTests
         public async Task D1_TheStoreButtonsOpenThePurchaseStore_ABuyIsDeclinedWithTheFailureBannerAndGrantsNothing()
         {
             await using var server = await GameServer.Start();
-            await using var game = GameHost.Start(server.Url, Prefs(_folder, 10, 100));
+            await using var game = GameHost.Start(server.Url, WritePrefs(Progress(10, 100)));
             await game.ShowWhen("Tiles", "WorldTile[3,2]");
             foreach (var button in new[] { "_storeButton", "_addCoinsButton", "_addEnergyButton" })
             {
@@ -81,7 +66,7 @@ namespace StoreTests
         {
             await using var server = await GameServer.Start();
             var garden = "{\"StarsCollected\":4,\"WorldsPersistence\":{\"_worldStates\":{\"2_Garden\":{\"MapId\":\"2_Garden\",\"IsMapUnlocked\":true,\"RequiredStars\":4}}}}";
-            var prefs = Prefs(_folder, 10, 100, garden, Tile("2_Garden", 0, 0, DecorationRow));
+            var prefs = WritePrefs(Progress(10, 100, garden, Tile("2_Garden", 0, 0, DecorationRow)));
             await using (var game = GameHost.Start(server.Url, prefs))
             {
                 await game.ShowWhen("Tiles", "WorldTile[0,2]");
@@ -111,14 +96,14 @@ namespace StoreTests
                 Assert.Equal(3, requests.Count(r => r == "event:Store_Open"));
                 await game.Quit();
             }
-            Assert.False((bool)Progress(prefs)["IsSubscribed"]);
+            Assert.False((bool)SavedProgress()["IsSubscribed"]);
         }
 
         [Fact]
         public async Task D3_OutOfEnergy_TheSwitchSchedulesTheReminder_AVideoAddsEnergyUpToTheWorldsDailyLimitThenCountsDown_RefillOpensTheStore()
         {
             await using var server = await GameServer.Start();
-            var prefs = Prefs(_folder, 0, 100, "{\"RewardVideoDates\":[{\"MapId\":\"1_OutDoor\",\"EnergyRVCounter\":2}]}");
+            var prefs = WritePrefs(Progress(0, 100, "{\"RewardVideoDates\":[{\"MapId\":\"1_OutDoor\",\"EnergyRVCounter\":2}]}"));
             await using (var game = GameHost.Start(server.Url, prefs))
             {
                 await game.ShowWhen("Tiles", "WorldTile[3,1]");
@@ -147,7 +132,7 @@ namespace StoreTests
                 Assert.Contains("event:RV_Shown", requests);
                 await game.Quit();
             }
-            var progress = Progress(prefs);
+            var progress = SavedProgress();
             Assert.True((bool)progress["IsNotifyMe"]);
             var video = progress["RewardVideoDates"].Single();
             Assert.Equal(("1_OutDoor", 0), ((string)video["MapId"], (int)video["EnergyRVCounter"]));
@@ -158,7 +143,7 @@ namespace StoreTests
         public async Task D3_OutOfCoins_CloseCloses_RefillOpensTheStore_AVideoAddsTheWorldsCoinsAndReachesItsLimit()
         {
             await using var server = await GameServer.Start();
-            var prefs = Prefs(_folder, 10, 0, Tile("1_OutDoor", 3, 0, DecorationRow), "{\"RewardVideoDates\":[{\"MapId\":\"1_OutDoor\",\"CoinsRVCounter\":2}]}");
+            var prefs = WritePrefs(Progress(10, 0, Tile("1_OutDoor", 3, 0, DecorationRow), "{\"RewardVideoDates\":[{\"MapId\":\"1_OutDoor\",\"CoinsRVCounter\":2}]}"));
             await using (var game = GameHost.Start(server.Url, prefs))
             {
                 await game.ShowWhen("Tiles", "WorldTile[3,0]");
@@ -176,7 +161,7 @@ namespace StoreTests
                 Assert.EndsWith("_coinsLabel \"50\"", (await game.Show("_coinsLabel")).Single());
                 await game.Quit();
             }
-            var video = Progress(prefs)["RewardVideoDates"].Single();
+            var video = SavedProgress()["RewardVideoDates"].Single();
             Assert.Equal(0, (int)video["CoinsRVCounter"]);
             Assert.InRange((DateTime)video["NextCoinsRVDate"], DateTime.Now.AddHours(23.9), DateTime.Now.AddHours(24));
         }
@@ -185,7 +170,7 @@ namespace StoreTests
         public async Task D4_BackFromATilePastEightStarsShowsAnInterstitial_ItsEventsAreSent_NoneWhenAdsAreOff()
         {
             await using var server = await GameServer.Start();
-            var prefs = Prefs(_folder, 10, 100, "{\"StarsCollected\":9}", Tile("1_OutDoor", 3, 1, "{\"IsBoughtByEnergy\":true}"));
+            var prefs = WritePrefs(Progress(10, 100, "{\"StarsCollected\":9}", Tile("1_OutDoor", 3, 1, "{\"IsBoughtByEnergy\":true}")));
             await using var game = GameHost.Start(server.Url, prefs, "--debug");
             await game.ShowWhen("Tiles", "WorldTile[3,1]");
             foreach (var first in new[] { true, false })

@@ -8,17 +8,8 @@ using Xunit;
 namespace GameHostTests
 {
     // Jobs C1–C6: building a tile, driven through the host against the server stand-in.
-    public class TileBuilderTests : IDisposable
+    public class TileBuilderTests : PrefsFolderTests
     {
-        private readonly string _folder = Directory.CreateTempSubdirectory("game-tile").FullName;
-
-        private string Prefs => Path.Combine(_folder, "prefs.json");
-
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
-
         [Fact]
         public async Task AFirstRunGuidesTheTutorialTileTheGalleryAndTheSecondTile_ALaterRunSkipsIt()
         {
@@ -197,7 +188,7 @@ namespace GameHostTests
                     ["PaidCoins"] = new JObject { ["Amount"] = coins, ["CoinsPerMin"] = 1, ["LastAccumulationCoinsDate"] = DateTime.Now.AddMinutes(50) }
                 }
             };
-            File.WriteAllText(Prefs, new JObject { ["TermsPopup_TermsAgreement"] = "1", ["Player_Progress_2"] = progress.ToString() }.ToString());
+            WritePrefs(progress);
         }
 
         // A new tile from the lobby: its spend-energy popup, then Submit.
