@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Core;
+using Core.Utils;
 
 namespace Infra.Controllers.Core
 {
@@ -8,9 +9,9 @@ namespace Infra.Controllers.Core
         public static Task<IOperationResult<TResult>> CreateAndAddController<TController, TResult>(this ControllerBase parent, object arg = null)
             where TController : ControllerWithResultBase<TResult>
         {
-            var source = new TaskCompletionSource<IOperationResult<TResult>>();
-            parent.CreateAndStart<TController>(arg, controller => controller.Finished += result => source.TrySetResult(result));
-            return source.Task;
+            Task<IOperationResult<TResult>> finished = null;
+            parent.CreateAndStart<TController>(arg, controller => finished = TaskUtils.FromEvent<IOperationResult<TResult>>(handler => controller.Finished += handler, handler => controller.Finished -= handler));
+            return finished;
         }
     }
 }
