@@ -1,15 +1,15 @@
 using System;
+using Game.BELBEREL_Engine.Scripts.Common;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace ColorGarden
 {
-    public class ShareButton : MonoBehaviour, IShareTileButton
+    public class ShareButton : AnimatedView, IShareTileButton
     {
         [SerializeField] private Button _shareButton;
         [SerializeField] private TextMeshProUGUI _rewardLabel;
-        [SerializeField] private UIAppearance _appearance;
 
         public event Action Clicked;
 
@@ -26,14 +26,6 @@ namespace ColorGarden
         private void Awake()
         {
             _shareButton.onClick.AddListener(() => Clicked?.Invoke());
-        }
-
-        public void SetActive(bool isActive) => gameObject.SetActive(isActive);
-
-        public void SetActiveAnimated(bool isActive)
-        {
-            SetActive(isActive);
-            _appearance.Show(isActive);
         }
     }
 }

@@ -1,26 +1,18 @@
 using System;
 using System.Collections.Generic;
+using Game.BELBEREL_Engine.Scripts.Common;
 using UnityEngine;
 
 namespace ColorGarden.TileBuilder
 {
-    public class BlockSelectorView : MonoBehaviour, IBlockSelector, IBlockSelectorTutorial
+    public class BlockSelectorView : AnimatedView, IBlockSelector, IBlockSelectorTutorial
     {
         [SerializeField] private BlockButton _blockButtonPrefab;
         [SerializeField] private Transform _buttonsContainer;
-        [SerializeField] private UIAppearance _appearance;
 
         private readonly List<BlockButton> _buttons = new List<BlockButton>();
 
         public event Action<int> BlockButtonClicked;
-
-        public void SetActive(bool isActive) => gameObject.SetActive(isActive);
-
-        public void SetActiveAnimated(bool isActive)
-        {
-            SetActive(isActive);
-            _appearance.Show(isActive);
-        }
 
         public void SetButtons(List<BlockButtonInfo> buttonsInfos)
         {

@@ -1,13 +1,13 @@
 using System;
+using Game.BELBEREL_Engine.Scripts.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Game.Scripts.UI.Game
 {
-    public class TileBackButtonView : MonoBehaviour, ITileBackButtonView, ITileBackButtonTutorial
+    public class TileBackButtonView : AnimatedView, ITileBackButtonView, ITileBackButtonTutorial
     {
         [SerializeField] private Button _backButton;
-        [SerializeField] private UIAppearance _appearance;
 
         public event Action Clicked;
 
@@ -16,14 +16,6 @@ namespace Game.Scripts.UI.Game
         private void Awake()
         {
             _backButton.onClick.AddListener(() => Clicked?.Invoke());
-        }
-
-        public void SetActive(bool isActive) => gameObject.SetActive(isActive);
-
-        public void SetActiveAnimated(bool isActive)
-        {
-            SetActive(isActive);
-            _appearance.Show(isActive);
         }
     }
 }
