@@ -15,6 +15,7 @@ namespace ColorGarden
 
             var path = Path.Combine(Application.persistentDataPath, PhotoFileName);
             File.WriteAllBytes(path, photo.EncodeToPNG());
+            Destroy(photo);
             return path;
         }
     }
