@@ -44,10 +44,6 @@ namespace Host
             {
                 return action();
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
-            {
-                Console.WriteLine("[host] bad arguments: " + e.Message);
-            }
             catch (Exception e)
             {
                 Debug.LogException(e);
@@ -66,15 +62,15 @@ namespace Host
                 case "tap":
                     Tap(rest);
                     return null;
-                case "drag":
-                    return Drag(string.Join(" ", args.SkipLast(2)), Number(args[^2]), Number(args[^1]));
-                case "pinch":
-                    return Pinch(Number(rest));
-                case "type":
+                case "drag" when args.Length >= 3 && Number(args[^2], out var dx) && Number(args[^1], out var dy):
+                    return Drag(string.Join(" ", args.SkipLast(2)), dx, dy);
+                case "pinch" when Number(rest, out var factor):
+                    return Pinch(factor);
+                case "type" when args.Length > 0:
                     Type(args[0], rest.Substring(args[0].Length).Trim());
                     return null;
-                case "wait":
-                    return Wait(Number(rest));
+                case "wait" when Number(rest, out var seconds):
+                    return Wait(seconds);
                 case "pause":
                     EngineHost.Focus(false);
                     EngineHost.Pause(true);
@@ -85,8 +81,15 @@ namespace Host
                     EngineHost.Pause(false);
                     EngineHost.Focus(true);
                     return null;
+                case "notify" when int.TryParse(rest, out var id):
+                    Console.WriteLine(UTNotifications.Manager.Instance.Open(id) ? "[host] notification opened" : "[host] no such notification: " + rest);
+                    return null;
+                case "drag":
+                case "pinch":
+                case "type":
+                case "wait":
                 case "notify":
-                    Console.WriteLine(UTNotifications.Manager.Instance.Open(int.Parse(rest)) ? "[host] notification opened" : "[host] no such notification: " + rest);
+                    Console.WriteLine("[host] bad arguments: " + rest);
                     return null;
                 case "quit":
                     Quitting = true;
@@ -97,9 +100,9 @@ namespace Host
             }
         }
 
-        private static float Number(string text)
+        private static bool Number(string text, out float number)
         {
-            return float.Parse(text, CultureInfo.InvariantCulture);
+            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
         }
 
         private static IEnumerator Wait(float seconds)
@@ -168,10 +171,10 @@ namespace Host
             return found;
         }
 
-        private static bool Blocked(GameObject go)
+        private static bool Blocked(GameObject go, bool isTap)
         {
             var blocker = MainUI.instance != null ? MainUI.instance.TutorialBlocker : null;
-            if (blocker != null && blocker.TakesTap(go.transform))
+            if (blocker != null && blocker.TakesPointer(go.transform, isTap))
             {
                 Console.WriteLine("[host] taken by the tutorial blocker: " + Path(go));
                 return true;
@@ -182,7 +185,7 @@ namespace Host
         private static void Tap(string name)
         {
             var go = Find(name);
-            if (go == null || Blocked(go))
+            if (go == null || Blocked(go, true))
             {
                 return;
             }
@@ -212,7 +215,7 @@ namespace Host
         private static IEnumerator Drag(string name, float dx, float dy)
         {
             var go = Find(name);
-            if (go == null || Blocked(go))
+            if (go == null || Blocked(go, false))
             {
                 yield break;
             }

@@ -47,23 +47,26 @@ namespace ColorGarden.GameMenu
             return new Rect(target.position.x - size.x * target.pivot.x, target.position.y - size.y * target.pivot.y, size.x, size.y);
         }
 
-        // Input asks this before a tap reaches the tapped object: true when the blocker takes the tap.
-        public bool TakesTap(Transform tapped)
+        // Input asks this before a tap or a drag reaches the object under it: true when the blocker takes it; only a tap on the target runs the target's click.
+        public bool TakesPointer(Transform pressed, bool isTap)
         {
             if (!gameObject.activeInHierarchy)
             {
                 return false;
             }
-            if (_target != null && IsWithin(tapped, _target))
+            if (_target != null && IsWithin(pressed, _target))
             {
                 if (_targetClick == null)
                 {
                     return false;
                 }
-                _targetClick();
+                if (isTap)
+                {
+                    _targetClick();
+                }
                 return true;
             }
-            return _fullBlocker.activeSelf || IsWithin(tapped, _topBar);
+            return _fullBlocker.activeSelf || IsWithin(pressed, _topBar);
         }
 
         private void Block(bool everything, RectTransform target, Action targetClick)
