@@ -8,6 +8,11 @@ namespace Assets.Core.LorleNia.Scripts.Meta
         FreeTimerRewardEnergy,
         OfflineUpdateEnergy,
         Package,
-        TileAccess, Link, FreeEconomy, Purchase, Free, Main
+        TileAccess,
+        Link,
+        FreeEconomy,
+        Purchase,
+        Free,
+        Main
     }
 }
