@@ -1,4 +1,4 @@
-// Stand-in for Zenject's DiContainer: lazy bindings, resolution, constructor and [Inject] member injection, parent containers.
+// Stand-in for Zenject's DiContainer: lazy bindings, resolution, constructor and [Inject] field injection, parent containers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -39,44 +39,27 @@ namespace Zenject
 
         public T Resolve<T>()
         {
-            return (T)Resolve(typeof(T));
-        }
-
-        public object Resolve(Type type)
-        {
-            return Resolve(type, null, false, null);
+            return (T)Resolve(typeof(T), null, null);
         }
 
         public void Inject(object target)
         {
-            var members = new List<MemberInfo>();
             for (var type = target.GetType(); type != null; type = type.BaseType)
             {
-                members.AddRange(type.GetMembers(DeclaredMembers).Where(member => member.IsDefined(typeof(InjectAttribute))));
-            }
-            foreach (var member in members.OrderBy(member => member is MethodInfo))
-            {
-                var attribute = member.GetCustomAttribute<InjectAttribute>();
-                switch (member)
+                foreach (var field in type.GetFields(DeclaredMembers))
                 {
-                    case FieldInfo field:
-                        field.SetValue(target, Resolve(field.FieldType, attribute.Id, attribute.Optional, target.GetType()));
-                        break;
-                    case PropertyInfo property:
-                        property.SetValue(target, Resolve(property.PropertyType, attribute.Id, attribute.Optional, target.GetType()));
-                        break;
-                    case MethodInfo method:
-                        method.Invoke(target, ResolveParameters(method));
-                        break;
+                    var attribute = field.GetCustomAttribute<InjectAttribute>();
+                    if (attribute != null)
+                    {
+                        field.SetValue(target, Resolve(field.FieldType, attribute.Id, target.GetType()));
+                    }
                 }
             }
         }
 
         internal object Instantiate(Type type)
         {
-            var constructors = type.GetConstructors();
-            var constructor = constructors.FirstOrDefault(candidate => candidate.IsDefined(typeof(InjectAttribute)))
-                ?? constructors.OrderByDescending(candidate => candidate.GetParameters().Length).First();
+            var constructor = type.GetConstructors().OrderByDescending(candidate => candidate.GetParameters().Length).First();
             var instance = constructor.Invoke(ResolveParameters(constructor));
             Inject(instance);
             return instance;
@@ -92,16 +75,13 @@ namespace Zenject
             return instance;
         }
 
-        private object[] ResolveParameters(MethodBase method)
+        private object[] ResolveParameters(ConstructorInfo constructor)
         {
-            return method.GetParameters().Select(parameter =>
-            {
-                var attribute = parameter.GetCustomAttribute<InjectAttribute>();
-                return Resolve(parameter.ParameterType, attribute?.Id, attribute != null && attribute.Optional, method.DeclaringType);
-            }).ToArray();
+            return constructor.GetParameters().Select(parameter =>
+                Resolve(parameter.ParameterType, parameter.GetCustomAttribute<InjectAttribute>()?.Id, constructor.DeclaringType)).ToArray();
         }
 
-        private object Resolve(Type type, object id, bool optional, Type ownerType)
+        private object Resolve(Type type, object id, Type ownerType)
         {
             if (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(IList<>) || type.GetGenericTypeDefinition() == typeof(List<>)))
             {
@@ -127,10 +107,6 @@ namespace Zenject
                 {
                     return binders[0].Produce();
                 }
-            }
-            if (optional)
-            {
-                return null;
             }
             throw new ZenjectException($"Unable to resolve '{type}'{Describe(id, ownerType)}: no binding");
         }

@@ -1,5 +1,4 @@
-// Stand-in for Zenject's ZenjectBinding: binds scene components in their scene context to their interfaces and/or own type, with an optional id.
-using System.Linq;
+// Stand-in for Zenject's ZenjectBinding: binds scene components in their scene context to their interfaces, with an optional id.
 using UnityEngine;
 
 namespace Zenject
@@ -8,9 +7,7 @@ namespace Zenject
     {
         public enum BindTypes
         {
-            Self,
-            AllInterfaces,
-            AllInterfacesAndSelf
+            AllInterfaces
         }
 
         public Component[] Components;
@@ -21,11 +18,7 @@ namespace Zenject
         {
             foreach (var component in Components)
             {
-                var type = component.GetType();
-                var contractTypes = BindType == BindTypes.Self ? new[] { type }
-                    : BindType == BindTypes.AllInterfaces ? type.GetInterfaces()
-                    : type.GetInterfaces().Append(type).ToArray();
-                container.Bind(contractTypes).WithId(string.IsNullOrEmpty(Identifier) ? null : Identifier).FromInstance(component);
+                container.Bind(component.GetType().GetInterfaces()).WithId(string.IsNullOrEmpty(Identifier) ? null : Identifier).FromInstance(component);
             }
         }
     }
