@@ -93,7 +93,7 @@ namespace Server
 
         private string Issue(int userId, string kind, DateTime expires)
         {
-            string token = Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
+            string token = Convert.ToHexStringLower(RandomNumberGenerator.GetBytes(24));
             _tokens[token] = (userId, kind, expires);
             return token;
         }

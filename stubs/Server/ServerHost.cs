@@ -41,9 +41,13 @@ namespace Server
             {
                 int userId = store.FindSession(request.Query["sessionToken"]);
                 JsonElement userData = Field(await ReadJson(request), "userData");
-                if (userId == 0 || userData.ValueKind == JsonValueKind.Undefined)
+                if (userId == 0)
                 {
-                    return Results.Json(new { resultCode = userId == 0 ? SessionNotValid : BadRequest, isSuccess = false }, statusCode: userId == 0 ? 401 : 400);
+                    return Results.Json(new { resultCode = SessionNotValid, isSuccess = false }, statusCode: 401);
+                }
+                if (userData.ValueKind == JsonValueKind.Undefined)
+                {
+                    return Results.Json(new { resultCode = BadRequest, isSuccess = false }, statusCode: 400);
                 }
                 store.SetData(userId, userData);
                 return Results.Json(new { isSuccess = true });

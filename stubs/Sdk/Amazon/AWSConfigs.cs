@@ -3,7 +3,6 @@ public static class AWSConfigs
 {
     public enum HttpClientOption
     {
-        UnityWWW,
         UnityWebRequest
     }
 

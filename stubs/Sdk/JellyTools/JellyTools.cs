@@ -4,18 +4,27 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
+namespace JellyTools
+{
+    internal static class InstallId
+    {
+        // The id kept in PlayerPrefs under the key, made the first time from a new Guid in the given format.
+        internal static string Get(string key, string format)
+        {
+            if (!PlayerPrefs.HasKey(key))
+            {
+                PlayerPrefs.SetString(key, Guid.NewGuid().ToString(format));
+            }
+            return PlayerPrefs.GetString(key);
+        }
+    }
+}
+
 namespace JellyTools.JellyAdIdentifier
 {
     public static class JellyAdIdentifierUtil
     {
-        public static string GetAdvertisingIdentifier()
-        {
-            if (!PlayerPrefs.HasKey("JellyAdIdentifier"))
-            {
-                PlayerPrefs.SetString("JellyAdIdentifier", Guid.NewGuid().ToString());
-            }
-            return PlayerPrefs.GetString("JellyAdIdentifier");
-        }
+        public static string GetAdvertisingIdentifier() => InstallId.Get("JellyAdIdentifier", "D");
     }
 }
 
@@ -42,13 +51,6 @@ namespace JellyTools.Appsflyer
             Debug.Log($"[appsflyer] {eventName} {string.Join(", ", eventValues.Select(p => p.Key + "=" + p.Value))}");
         }
 
-        public string GetAppsFlyerID()
-        {
-            if (!PlayerPrefs.HasKey("AppsFlyerID"))
-            {
-                PlayerPrefs.SetString("AppsFlyerID", Guid.NewGuid().ToString("N"));
-            }
-            return PlayerPrefs.GetString("AppsFlyerID");
-        }
+        public string GetAppsFlyerID() => InstallId.Get("AppsFlyerID", "N");
     }
 }

@@ -35,21 +35,21 @@ public static class LeanTween
     {
         var transform = gameObject.transform;
         var from = transform.localScale;
-        return Add(gameObject, time, (_, r) => transform.localScale = from + (to - from) * r);
+        return Add(gameObject, time, (_, r) => transform.localScale = Vector3.LerpUnclamped(from, to, r));
     }
 
     public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time)
     {
         var transform = gameObject.transform;
         var from = transform.localPosition;
-        return Add(gameObject, time, (_, r) => transform.localPosition = from + (to - from) * r);
+        return Add(gameObject, time, (_, r) => transform.localPosition = Vector3.LerpUnclamped(from, to, r));
     }
 
     public static LTDescr move(GameObject gameObject, Transform to, float time)
     {
         var transform = gameObject.transform;
         var from = transform.position;
-        return Add(gameObject, time, (_, r) => transform.position = from + (to.position - from) * r);
+        return Add(gameObject, time, (_, r) => transform.position = Vector3.LerpUnclamped(from, to.position, r));
     }
 
     private static LTDescr Add(GameObject gameObject, float time, Action<LTDescr, float> apply)
@@ -86,7 +86,6 @@ public class LTDescr
     private readonly Action<LTDescr, float> _apply;
     private Func<float, float> _ease = t => t;
     private float _passed;
-    private bool _ignoreTimeScale;
     private bool _loopPingPong;
     private Action _onComplete;
 
@@ -104,7 +103,7 @@ public class LTDescr
     // Moves the tween on by this frame's time; true once it has finished.
     internal bool Advance()
     {
-        _passed += _ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+        _passed += Time.deltaTime;
         float progress = _time > 0f ? _passed / _time : 1f;
         if (_loopPingPong)
         {
@@ -150,11 +149,7 @@ public class LTDescr
 
     public LTDescr setEaseOutElastic() => Ease(t => MathF.Pow(2f, -10f * t) * MathF.Sin((10f * t - 0.75f) * 2f * MathF.PI / 3f) + 1f);
 
-    public LTDescr setIgnoreTimeScale(bool ignoreTimeScale)
-    {
-        _ignoreTimeScale = ignoreTimeScale;
-        return this;
-    }
+    public LTDescr setIgnoreTimeScale(bool ignoreTimeScale) => this;
 
     public LTDescr setLoopPingPong()
     {

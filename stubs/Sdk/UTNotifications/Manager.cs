@@ -10,16 +10,12 @@ namespace UTNotifications
     public class ReceivedNotification
     {
         public readonly int id;
-        public readonly string title;
         public readonly string text;
-        public readonly IDictionary<string, string> userData;
 
-        public ReceivedNotification(int id, string title, string text, IDictionary<string, string> userData)
+        public ReceivedNotification(int id, string text)
         {
             this.id = id;
-            this.title = title;
             this.text = text;
-            this.userData = userData;
         }
     }
 
@@ -38,7 +34,7 @@ namespace UTNotifications
 
         public void ScheduleNotification(DateTime triggerDateTime, string title, string text, int id, IDictionary<string, string> userData = null)
         {
-            _scheduled[id] = new ReceivedNotification(id, title, text, userData);
+            _scheduled[id] = new ReceivedNotification(id, text);
             Debug.Log($"[notification] scheduled id={id} at {triggerDateTime:yyyy-MM-dd HH:mm:ss} title \"{title}\" text \"{text}\"");
         }
 
