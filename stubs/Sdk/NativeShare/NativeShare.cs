@@ -1,4 +1,4 @@
-// Stand-ins for the NativeShare, iOS haptic feedback and ToolShed Android vibration plugins: they print what they are asked.
+// Stand-in for the NativeShare plugin: prints what it is asked to share.
 using UnityEngine;
 
 public class NativeShare
@@ -34,33 +34,5 @@ public class NativeShare
     public void Share()
     {
         Debug.Log($"[share] subject \"{_subject}\" title \"{_title}\" text \"{_text}\" file \"{_file}\"");
-    }
-}
-
-public class iOSHapticFeedback
-{
-    public enum iOSFeedbackType
-    {
-        ImpactLight,
-        ImpactMedium,
-        ImpactHeavy
-    }
-
-    public static iOSHapticFeedback Instance { get; } = new iOSHapticFeedback();
-
-    public void Trigger(iOSFeedbackType feedbackType)
-    {
-        Debug.Log("[haptic] " + feedbackType);
-    }
-}
-
-namespace ToolShed.Android.OS
-{
-    public static class Vibrator
-    {
-        public static void Vibrate(long milliseconds, int amplitude)
-        {
-            Debug.Log($"[vibrate] {milliseconds} ms amplitude {amplitude}");
-        }
     }
 }
