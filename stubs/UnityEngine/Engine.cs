@@ -44,9 +44,9 @@ namespace UnityEngine
             }
         }
 
-        public static IEnumerable<SceneData> Loaded
+        public static List<GameObject> LoadedRoots
         {
-            get { return Scenes.Append(DontDestroy).ToList(); }
+            get { return Scenes.Append(DontDestroy).SelectMany(s => s.Roots).ToList(); }
         }
     }
 
@@ -115,7 +115,7 @@ namespace UnityEngine
         private static readonly List<(float, Object)> _delayedDestroys = new List<(float, Object)>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly List<Type> _fillChain = new List<Type>();
-        internal static readonly Type[] Art = { typeof(Sprite), typeof(Texture), typeof(Material), typeof(AudioClip) };
+        private static readonly Type[] Art = { typeof(Sprite), typeof(Texture), typeof(Material), typeof(AudioClip) };
         private const float FixedStep = 0.02f;
         private static float _fixedTime;
         public static readonly MainThreadContext Context = new MainThreadContext();
@@ -280,7 +280,7 @@ namespace UnityEngine
 
         public static void Broadcast(string message, params object[] args)
         {
-            foreach (var mb in _behaviours.ToList().Where(b => Object.Alive(b) && b._awoken && b.isActiveAndEnabled))
+            foreach (var mb in Live().Where(b => b._awoken && b.isActiveAndEnabled))
             {
                 Send(mb, message, args);
             }
@@ -290,7 +290,8 @@ namespace UnityEngine
         {
             Time.Advance();
             Context.Pump();
-            foreach (var mb in Live())
+            var live = Live();
+            foreach (var mb in live)
             {
                 if (!mb._started && mb._awoken && mb.isActiveAndEnabled)
                 {
@@ -305,12 +306,11 @@ namespace UnityEngine
             for (int steps = 0; _fixedTime >= FixedStep && steps < 10; steps++)
             {
                 _fixedTime -= FixedStep;
-                Run("FixedUpdate");
+                Run(live, "FixedUpdate");
             }
-            Run("Update");
+            Run(live, "Update");
             Context.Pump();
             StepCoroutines();
-            Run("LateUpdate");
             Animator.Tick();
             SceneManagement.SceneManager.ProcessPending();
             foreach (var d in _delayedDestroys.Where(d => d.Item1 <= Time.time).ToList())
@@ -332,9 +332,9 @@ namespace UnityEngine
             return _behaviours.ToList().Where(b => !b._destroyed);
         }
 
-        private static void Run(string message)
+        private static void Run(IEnumerable<MonoBehaviour> live, string message)
         {
-            foreach (var mb in Live())
+            foreach (var mb in live)
             {
                 if (mb._started && mb.isActiveAndEnabled)
                 {
@@ -452,6 +452,11 @@ namespace UnityEngine
                 && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
+        internal static bool IsArt(Type t)
+        {
+            return Art.Any(a => a.IsAssignableFrom(t));
+        }
+
         private static bool IsList(Type t)
         {
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
@@ -513,7 +518,7 @@ namespace UnityEngine
                 {
                     value = Resources.LoadScriptable(ft, ft.Name, true);
                 }
-                else if (Art.Any(a => a.IsAssignableFrom(ft)))
+                else if (IsArt(ft))
                 {
                     value = Resources.Placeholder(ft, f.Name);
                 }
@@ -531,8 +536,12 @@ namespace UnityEngine
 
         private static Component Existing(Type type, object target)
         {
-            var found = type.Assembly == typeof(Object).Assembly ? new List<Component>() : SceneData.Loaded.SelectMany(s => s.Roots.ToList())
-                .SelectMany(r => Tree(r, true)).Where(g => !g._filled).Select(g => g.GetComponent(type)).Where(c => c != null && c.GetType() == type && !ReferenceEquals(c, target)).Take(2).ToList();
+            if (type.Assembly == typeof(Object).Assembly)
+            {
+                return null;
+            }
+            var found = SceneData.LoadedRoots.SelectMany(r => Tree(r, true)).Where(g => !g._filled).Select(g => g.GetComponent(type))
+                .Where(c => c != null && c.GetType() == type && !ReferenceEquals(c, target)).Take(2).ToList();
             return found.Count == 1 ? found[0] : null;
         }
 
@@ -556,20 +565,13 @@ namespace UnityEngine
             return go;
         }
 
-        public static Object Instantiate(Object original, Transform parent, bool worldSpace, (Vector3, Quaternion)? at)
+        public static Object Instantiate(Object original, Transform parent, (Vector3, Quaternion)? at)
         {
             if (original == null)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (!(original is GameObject) && !(original is Component))
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var source = original is Component oc ? oc.gameObject : (GameObject)original;
             var root = CloneTree(source, map);
             foreach (var pair in map.ToList())
@@ -588,11 +590,6 @@ namespace UnityEngine
             {
                 root.transform.position = at.Value.Item1;
                 root.transform.rotation = at.Value.Item2;
-            }
-            else if (parent != null && worldSpace)
-            {
-                root.transform.position = source.transform.position;
-                root.transform.rotation = source.transform.rotation;
             }
             foreach (var mb in map.Values.OfType<MonoBehaviour>())
             {

@@ -87,7 +87,7 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> RootObjects
         {
-            get { return SceneData.Loaded.SelectMany(s => s.Roots).ToList(); }
+            get { return SceneData.LoadedRoots; }
         }
 
         public static void SetTouches(params Touch[] touches)

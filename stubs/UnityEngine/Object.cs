@@ -86,14 +86,14 @@ namespace UnityEngine
             go.MoveToScene(SceneData.DontDestroy);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace = false) where T : Object
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Engine.Instantiate(original, parent, instantiateInWorldSpace, null);
+            return (T)Engine.Instantiate(original, parent, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
-            return (T)Engine.Instantiate(original, parent, true, (position, rotation));
+            return (T)Engine.Instantiate(original, parent, (position, rotation));
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -103,8 +103,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return SceneData.Loaded.SelectMany(s => s.Roots.ToList()).SelectMany(r => Engine.Tree(r, false))
-                .Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
+            return SceneData.LoadedRoots.SelectMany(r => Engine.Tree(r, false)).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
         }
     }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
             {
                 return LoadScriptable(type, path, false);
             }
-            if (Engine.Art.Any(a => a.IsAssignableFrom(type)))
+            if (Engine.IsArt(type))
             {
                 return Placeholder(type, path);
             }
@@ -116,7 +116,7 @@ namespace UnityEngine
 
             public override bool CanConvert(Type objectType)
             {
-                return Engine.Art.Any(a => a.IsAssignableFrom(objectType));
+                return Engine.IsArt(objectType);
             }
 
             public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
