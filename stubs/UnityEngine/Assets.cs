@@ -35,6 +35,11 @@ namespace UnityEngine
         public int height { get; protected set; }
     }
 
+    public enum TextureFormat
+    {
+        RGBA32 = 4
+    }
+
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)

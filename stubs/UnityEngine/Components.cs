@@ -10,11 +10,6 @@ namespace UnityEngine
         ScreenSpaceCamera
     }
 
-    public enum TextureFormat
-    {
-        RGBA32 = 4
-    }
-
     public class Camera : Behaviour
     {
         public static Camera main

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Transform and RectTransform: the hierarchy and local/world placement (own code written from the game's calls).
+// Stand-in for UnityEngine.Transform, RectTransform and RectTransformUtility: the hierarchy and local/world placement (own code written from the game's calls).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -202,5 +202,9 @@ namespace UnityEngine
         {
             _sizeDelta = axis == Axis.Horizontal ? new Vector2(size, _sizeDelta.y) : new Vector2(_sizeDelta.x, size);
         }
+    }
+
+    public static class RectTransformUtility
+    {
     }
 }

@@ -59,8 +59,4 @@ namespace UnityEngine
             _cancel.Cancel();
         }
     }
-
-    public static class RectTransformUtility
-    {
-    }
 }
