@@ -46,14 +46,13 @@ namespace UnityEngine
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        private readonly float _waitTime;
         private float _until = -1f;
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
+            _waitTime = time;
         }
-
-        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
@@ -61,7 +60,7 @@ namespace UnityEngine
             {
                 if (_until < 0f)
                 {
-                    _until = Time.realtimeSinceStartup + waitTime;
+                    _until = Time.realtimeSinceStartup + _waitTime;
                 }
                 if (Time.realtimeSinceStartup < _until)
                 {

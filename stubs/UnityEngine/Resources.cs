@@ -20,7 +20,7 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path, Type type)
+        private static Object Load(string path, Type type)
         {
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
@@ -104,7 +104,7 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json, _settings);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        internal static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             JsonConvert.PopulateObject(json, objectToOverwrite, _settings);
         }

@@ -36,7 +36,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles
         {
-            get { return _localRotation.eulerAngles; }
             set { _localRotation = Quaternion.Euler(value); }
         }
 

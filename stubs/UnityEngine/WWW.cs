@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : IDisposable
     {
         private static readonly HttpClient _client = new HttpClient();
         private readonly CancellationTokenSource _cancel = new CancellationTokenSource();
@@ -22,7 +22,6 @@ namespace UnityEngine
         public bool isDone => _done;
         // Set together with isDone, as the engine's is: a coroutine never sees an error on a request still running.
         public string error => _done ? _error : null;
-        public override bool keepWaiting => !_done;
 
         private async Task Send(string url, byte[] postData)
         {

@@ -21,7 +21,6 @@ namespace UnityEngine.UI
         public virtual Material material
         {
             get { return _material ? _material : (_material = new Material()); }
-            set { _material = value; }
         }
     }
 
@@ -132,7 +131,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return _onClick; }
-            set { _onClick = value; }
         }
 
         public void OnPointerClick(PointerEventData eventData)
@@ -151,16 +149,9 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -226,7 +217,6 @@ namespace TMPro
         public SubmitEvent onEndEdit
         {
             get { return _onEndEdit; }
-            set { _onEndEdit = value; }
         }
 
         public string text
