@@ -32,8 +32,11 @@ namespace UnityEngine
             }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
-                var file = new[] { ".json", ".txt", ".bytes" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
-                return file == null ? null : Cached(typeof(TextAsset), path, () => new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) });
+                return Cached(typeof(TextAsset), path, () =>
+                {
+                    var file = new[] { ".json", ".txt", ".bytes" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
+                    return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                });
             }
             return null;
         }
@@ -63,7 +66,8 @@ namespace UnityEngine
         internal static ScriptableObject LoadScriptable(Type type, string path, bool always)
         {
             var file = Path.Combine(Root, path + ".json");
-            if (!always && !File.Exists(file))
+            bool exists = File.Exists(file);
+            if (!always && !exists)
             {
                 return null;
             }
@@ -71,7 +75,7 @@ namespace UnityEngine
             {
                 var so = (ScriptableObject)Activator.CreateInstance(type, true);
                 so.name = Path.GetFileName(path);
-                if (File.Exists(file))
+                if (exists)
                 {
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
                 }
@@ -155,7 +159,7 @@ namespace UnityEngine
         {
             Path = System.IO.Path.GetFullPath(file);
             _values = File.Exists(Path)
-                ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(Path)) ?? new Dictionary<string, object>()
+                ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(Path), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) ?? new Dictionary<string, object>()
                 : new Dictionary<string, object>();
         }
 
