@@ -17,10 +17,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;
@@ -33,6 +29,11 @@ namespace UnityEngine
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
+    }
+
+    public enum TextureFormat
+    {
+        RGBA32 = 4
     }
 
     public class Texture2D : Texture

@@ -10,11 +10,6 @@ namespace UnityEngine
         ScreenSpaceCamera
     }
 
-    public enum TextureFormat
-    {
-        RGBA32 = 4
-    }
-
     public class Camera : Behaviour
     {
         public static Camera main
@@ -155,7 +150,5 @@ namespace UnityEngine.Rendering
 {
     public enum ShadowCastingMode
     {
-        Off,
-        On
     }
 }
