@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
         public static int frameCount { get; private set; }
 
         public static float realtimeSinceStartup
