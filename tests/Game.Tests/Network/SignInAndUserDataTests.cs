@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -125,6 +127,24 @@ namespace GameNetworkTests
             var userData = game.Resolve<IUserDataService>();
             Assert.Null(await userData.GetUserData(CancellationToken.None));
             Assert.Null(await userData.SaveUserData(new PlayerProgressData(), CancellationToken.None));
+        }
+
+        [Fact]
+        public async Task ASilentServerEndsEachTryAtTheGamesTimeout()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var game = await Run($"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/");
+                var watch = Stopwatch.StartNew();
+                Assert.Null(await game.Resolve<IUserDataService>().GetUserData(CancellationToken.None));
+                Assert.InRange(watch.Elapsed, TimeSpan.FromSeconds(25), TimeSpan.FromSeconds(60));
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         // The project context's network bindings, then its services initialized in order, as a start of the game does.

@@ -5,9 +5,5 @@ namespace ApiCommunication.Http
     public interface IClientHttpSettings
     {
         HttpSettings CoreHttpSettings { get; }
-
-        int[] MinimalResponseTimesInMs { get; }
-
-        int NetworkCheckIntervalMs { get; }
     }
 }

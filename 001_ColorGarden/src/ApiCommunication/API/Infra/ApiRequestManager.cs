@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Threading.Tasks;
 using ApiCommunication.Exceptions;
+using ApiCommunication.Http;
 using ApiCommunication.Network;
 using Core.Http;
 using Core.Utils;
@@ -13,11 +14,13 @@ namespace ApiCommunication.API.Infra
     {
         private readonly IHttpService _httpService;
         private readonly IApiUriResolver _uriResolver;
+        private readonly IHttpClientConfigurator _clientConfigurator;
 
-        public ApiRequestManager(IHttpService httpService, IApiUriResolver uriResolver)
+        public ApiRequestManager(IHttpService httpService, IApiUriResolver uriResolver, IHttpClientConfigurator clientConfigurator)
         {
             _httpService = httpService;
             _uriResolver = uriResolver;
+            _clientConfigurator = clientConfigurator;
         }
 
         public async Task<ApiResponse<T>> Send<T>(RpcAddress rpcAddress, object body, Func<object, string> serializer)
@@ -33,7 +36,7 @@ namespace ApiCommunication.API.Infra
                 : new HttpRequest(rpcAddress.Method, uri, Encoding.UTF8.GetBytes(serializer(body)), RequestPlacement.Body, MediaTypes.Json);
             request.EnsureResponseHasSuccessStatusCode = !rpcAddress.ExpectNonSuccessStatusCode;
 
-            var response = await _httpService.GetStringResponse(request);
+            var response = await _httpService.GetStringResponse(request, configureClient: _clientConfigurator.Configure);
             if (response.Exception != null || response.Result == null)
             {
                 throw new InvalidResponseException($"No response from {request.Uri}", response.Exception);
