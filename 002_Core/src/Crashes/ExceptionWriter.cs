@@ -56,7 +56,7 @@ namespace Core.Crashes
         {
             // Inner Exceptions
             int depth = 0;
-            for (Exception current = e.InnerException; current != null && depth < InnerExceptionMaxDepth && !string.IsNullOrEmpty(current.StackTrace); depth++, current = current.InnerException)
+            for (Exception current = e.InnerException; current != null && depth < InnerExceptionMaxDepth; depth++, current = current.InnerException)
             {
                 w.WriteLine("Caused by: {0}: {1}", current.GetType(), FormatMessageInternal(current.Message));
                 w.WriteLine(FormatStackTraceInternal(current.StackTrace));

@@ -41,9 +41,14 @@ namespace Core.Http
                 {
                     // For example, 70000 chars become chunks of 32766, 32766 and 4468; each chunk
                     // is escaped separately and the results are joined.
-                    for (var i = 0; i < data.Length; i += UriMaxLength)
+                    for (int i = 0, length; i < data.Length; i += length)
                     {
-                        var res = Uri.EscapeDataString(data.Substring(i, Math.Min(UriMaxLength, data.Length - i)));
+                        length = Math.Min(UriMaxLength, data.Length - i);
+                        if (char.IsHighSurrogate(data[i + length - 1]) && i + length < data.Length)
+                        {
+                            length--;
+                        }
+                        var res = Uri.EscapeDataString(data.Substring(i, length));
                         if (isFormData)
                         {
                             res = res.Replace("%20", "+");
@@ -86,12 +91,12 @@ namespace Core.Http
             }
 
             var query = new Dictionary<string, string>();
-            // Pieces that do not split into exactly two non-empty parts on '=' are skipped. Keys
+            // Pieces split at the first '='; those lacking a key or a value are skipped. Keys
             // are lower-cased, and a repeated key keeps its last value. For example, "?A=1&b=&a=2"
             // gives {a: 2}.
             foreach (var kv in queryString
                                 .Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
-                                .Select(p => p.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
+                                .Select(p => p.Split(new[] { '=' }, 2, StringSplitOptions.RemoveEmptyEntries))
                                 .Where(kv => kv.Length == 2 && !string.IsNullOrEmpty(kv[0]) && !string.IsNullOrEmpty(kv[1]))
                                 .Select(kv => new KeyValuePair<string, string>(Decode(kv[0], isFormData).ToLowerInvariant(), Decode(kv[1], isFormData))))
             {

@@ -31,7 +31,7 @@ namespace Core.Utils
 
         private static async void WrapTaskWithCancellation(Task task, CancellationTokenSource cancellationToken)
         {
-            await task;
+            await Task.WhenAny(task);
             cancellationToken.Cancel();
         }
 
@@ -222,7 +222,7 @@ namespace Core.Utils
         {
             var taskCompletionSource = new TaskCompletionSource<object>();
 
-            using (cancellationToken.Register(() => taskCompletionSource.SetCanceled()))
+            using (cancellationToken.Register(() => taskCompletionSource.SetResult(null)))
             {
                 await taskCompletionSource.Task; //awaiting for cancellation request
             }
@@ -233,6 +233,7 @@ namespace Core.Utils
                 if (taskToDiscard.IsFaulted)
                     throw taskToDiscard.Exception;
             }
+            cancellationToken.ThrowIfCancellationRequested();
         }
 
         public static TaskScheduler DefaultScheduler = TaskScheduler.Default;

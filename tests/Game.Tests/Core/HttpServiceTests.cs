@@ -73,6 +73,13 @@ namespace CoreTests
         }
 
         [Fact]
+        public void SettingsTimeoutDefaultsToAMinuteAndIsRaisedToTenSeconds()
+        {
+            Assert.Equal(TimeSpan.FromSeconds(60), new HttpSettings().HttpTimeout);
+            Assert.Equal(TimeSpan.FromSeconds(10), new HttpSettings { HttpTimeout = TimeSpan.FromSeconds(3) }.HttpTimeout);
+        }
+
+        [Fact]
         public async Task DisposeEndsRequestsInFlightAndLaterOnes()
         {
             using var server = new LoopbackServer();

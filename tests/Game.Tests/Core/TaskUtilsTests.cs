@@ -78,6 +78,18 @@ namespace CoreTests
             Assert.False(onCompleted.IsCancellationRequested);
             source.SetResult(true);
             Assert.True(onCompleted.IsCancellationRequested);
+            var failing = new TaskCompletionSource<bool>();
+            var onFailed = TaskUtils.CancelOnTaskCompletedSource(failing.Task);
+            failing.SetException(new InvalidOperationException("boom"));
+            Assert.True(onFailed.IsCancellationRequested);
+
+            using var discarding = new CancellationTokenSource();
+            var discarded = new TaskCompletionSource<bool>();
+            var afterDiscard = TaskUtils.FromCancellationToken(discarding.Token, discarded.Task);
+            discarding.Cancel();
+            Assert.False(afterDiscard.IsCompleted);
+            discarded.SetException(new InvalidOperationException("lost"));
+            Assert.Equal("lost", (await Assert.ThrowsAsync<InvalidOperationException>(() => afterDiscard)).Message);
         }
     }
 }

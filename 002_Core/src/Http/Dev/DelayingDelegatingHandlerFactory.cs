@@ -43,7 +43,15 @@ namespace Core.Http.Dev
                 // Waits _slowDownTimes times the measured duration after the response arrives. For
                 // example, a 200 ms call with the default of 5 waits another 1000 ms, about 1200
                 // ms in total. Cancelling the token during the wait throws.
-                await Task.Delay((int)sw.ElapsedMilliseconds * _slowDownTimes, cancellationToken);
+                try
+                {
+                    await Task.Delay((int)sw.ElapsedMilliseconds * _slowDownTimes, cancellationToken);
+                }
+                catch
+                {
+                    result.Dispose();
+                    throw;
+                }
                 return result;
             }
         }

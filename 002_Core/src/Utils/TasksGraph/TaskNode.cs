@@ -50,7 +50,7 @@ namespace Core.Utils.TasksGraph
             get
             {
                 CancellationToken.ThrowIfCancellationRequested();
-                return _task ?? (_task = GetTask());
+                lock (this) return _task ?? (_task = GetTask());
             }
         }
 
@@ -180,7 +180,7 @@ namespace Core.Utils.TasksGraph
             get 
             {
                 CancellationToken.ThrowIfCancellationRequested();
-                return _task ?? (_task = GetResult());
+                lock (this) return _task ?? (_task = GetResult());
             }
         }
 
