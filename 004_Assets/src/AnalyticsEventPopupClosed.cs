@@ -25,7 +25,7 @@ public class AnalyticsEventPopupClosed : AnalyticsEventBase
 		{
             Dictionary<string, object> dataDictionary = base.Data;
             dataDictionary.Add ("popupNumber", popupNumber);
-            dataDictionary.Add ("PopupActionTaken", "Opened");
+            dataDictionary.Add ("PopupActionTaken", PopupActionTaken);
             dataDictionary.Add ("CurrentSale", CurrentSale);
             dataDictionary.Add ("TriggeredBy", TriggeredBy);
             return dataDictionary;

@@ -59,6 +59,7 @@ public class AnalyticsEventSender : MonoSingleton<AnalyticsEventSender>
         {
             if(retryAttempt >= _maxRetryAmount)
             {
+                www.Dispose();
                 yield break;
             }
             www.Dispose();

@@ -80,6 +80,12 @@ namespace GameServicesTests
         }
 
         [Fact]
+        public void APopupClosedEventReportsTheActionTaken()
+        {
+            Assert.Equal("Purchased", new AnalyticsEventPopupClosed { PopupActionTaken = "Purchased" }.Data["PopupActionTaken"]);
+        }
+
+        [Fact]
         public void ChineseSystemLanguagesGetTheCnFile_BothFilesHoldEveryKeyTheGameAsksFor_AMissingKeyGetsTheFallback()
         {
             foreach (var (language, file) in new[] { (SystemLanguage.English, "EN"), (SystemLanguage.Chinese, "CN"), (SystemLanguage.ChineseSimplified, "CN"), (SystemLanguage.ChineseTraditional, "CN") })
