@@ -116,6 +116,25 @@ namespace GameHostTests
         }
 
         [Fact]
+        public async Task ALastWorldShortOfStarsLoadsWithoutAnErrorWhenNoWorldIsSavedUnlocked()
+        {
+            await using var server = await GameServer.Start();
+            var progress = Progress(2, 10);
+            progress["LastMapPlayed"] = "2_Garden";
+            progress["WorldsPersistence"] = JObject.FromObject(new
+            {
+                _worldStates = new Dictionary<string, object>
+                {
+                    ["1_OutDoor"] = new { MapId = "1_OutDoor", MapName = "Outdoor", IsMapUnlocked = false, RequiredStars = 0 },
+                    ["2_Garden"] = new { MapId = "2_Garden", MapName = "Garden", IsMapUnlocked = false, RequiredStars = 4 }
+                }
+            });
+            await using var game = await Lobby(server, progress);
+            Assert.Contains(await game.ShowWhen("TopPanel", "_lockMapView/_starsAmount \"2/4\""), l => l.EndsWith("_energyLabel \"10\""));
+            Assert.DoesNotContain("[exception]", game.Output);
+        }
+
+        [Fact]
         public async Task EnergyRefillsToTheCapAndCoinsCountDown_OfflineGainsComeOnStartAndOnResume_SpendingFromTheCapRestartsTheTimer()
         {
             await using var server = await GameServer.Start();

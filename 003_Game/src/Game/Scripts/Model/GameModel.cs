@@ -198,7 +198,7 @@ namespace Game.Scripts.Model
                 OnMapDataIsLoaded.Invoke(_currentMapDescription);
                 
                 var lastUnlockedWorld = playerProgression.WorldsPersistence.GetAllWorldStates()
-                    .Last(w => w.IsMapUnlocked);
+                    .LastOrDefault(w => w.IsMapUnlocked);
                 if (lastUnlockedWorld != null)
                 {
                     if (_lastUnlockedMapData == null || lastUnlockedWorld.MapId != _lastUnlockedMapData.Name)
@@ -370,7 +370,7 @@ namespace Game.Scripts.Model
                 allAlreadyColoredBlocks += GetAllAlreadyColoredBlocksForHeightLevel(i, CurrenLevelData, CurrentLevelState);
             }
 
-            float starProgressCalculation2 = allAlreadyColoredBlocks / allBlocks * oneStarProgressStep * 2;
+            float starProgressCalculation2 = allBlocks > 0 ? allAlreadyColoredBlocks / allBlocks * oneStarProgressStep * 2 : 0;
             
             return starProgressCalculation1 + starProgressCalculation2;
         }
