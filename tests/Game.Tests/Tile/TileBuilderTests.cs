@@ -27,11 +27,11 @@ namespace GameHostTests
                 await TapUntil(game, "Grass/_button", "Grass", "_selectedMark");
                 game.Send("tap Block:[7,0,1]", "tap Soil/_button", "tap Block:[3,1,3]");
                 await game.ShowWhen("_starsAmount", "\"1\"");
-                await TapUntil(game, "Flower/_button", "Row 3", "Block:[3,2,6] [tap]");
+                await TapUntil(game, "Flower/_button", "Decorations", "Block:[3,2,6] [tap]");
                 Assert.DoesNotContain(await game.Show("ShareButton"), l => l.Contains("_shareButton"));
                 game.Send("tap Block:[3,2,6]");
                 await game.ShowWhen("_starsAmount", "\"2\"");
-                await TapUntil(game, "Tree/_button", "Row 3", "Block:[3,2,3] [tap]");
+                await TapUntil(game, "Tree/_button", "Decorations", "Block:[3,2,3] [tap]");
                 game.Send("tap Block:[3,2,3]");
                 await game.ShowWhen("_starsAmount", "\"3\"");
                 Assert.Contains(await game.Show("_coinsLabel"), l => l.EndsWith("_coinsLabel \"80\""));
@@ -87,7 +87,7 @@ namespace GameHostTests
 
             game.Send("tap Gardener/_button");
             await game.ShowWhen("Popups", "VipPopup/_closeButton");
-            Assert.DoesNotContain(await game.Show("Row 3"), l => l.Contains("[0,2,0]"));
+            Assert.DoesNotContain(await game.Show("Decorations"), l => l.Contains("[0,2,0]"));
             game.Send("tap VipPopup/_closeButton", "tap Flower/_button", "tap Block:[1,2,1]");
             Assert.Contains(await game.Show("Canvas/"), l => l.EndsWith("Flower/_completedMark"));
             Assert.Contains(await game.Show("_coinsLabel"), l => l.EndsWith("_coinsLabel \"90\""));
@@ -119,14 +119,14 @@ namespace GameHostTests
             game.Send("tap WorldTile[1,2]");
             var reopened = await game.ShowWhen("Canvas/", "Soil/_button");
             Assert.DoesNotContain(reopened, l => l.Contains("Row 1/Block:[0,0,0]/_numberLabel") || l.Contains("_shareButton"));
-            Assert.Contains("Canvas/Board/Map/Blocks/Decorations/Block:[0,1,0]/_numberLabel \"1\"", reopened);
+            Assert.Contains("Canvas/Board/Map/Blocks/Row 2/Block:[0,1,0]/_numberLabel \"1\"", reopened);
             Assert.Contains("Canvas/TileProgress/_starsProgress/_progressImage [fill 0.17]", reopened);
 
             game.Send("tap Soil/_button", "tap Block:[0,1,0]");
             await game.ShowWhen("ShareButton", "_rewardLabel \"20\"");
             game.Send("tap Flower/_button", "tap Block:[1,2,1]");
             await game.ShowWhen("Popups", "OutOfCoinsPopup/_refillButton");
-            Assert.Contains(await game.Show("Row 3"), l => l.EndsWith("Block:[1,2,1]/_numberLabel \"1\""));
+            Assert.Contains(await game.Show("Decorations"), l => l.EndsWith("Block:[1,2,1]/_numberLabel \"1\""));
             game.Send("tap OutOfCoinsPopup/_refillButton");
             await game.ShowWhen("PurchaseStore", "_closeButton");
 

@@ -69,7 +69,7 @@ namespace Assets.Scripts
 
             for (int i = 0; i < tileData.Height; i++)
             {
-                GameObject row = new GameObject(i == tileData.Depth - 1 ? "Decorations" : $"Row {i + 1}");
+                GameObject row = new GameObject(i == tileData.Height - 1 ? "Decorations" : $"Row {i + 1}");
                 row.transform.SetParent(_blockContainer, false);
                 row.SetActive(i <= tileState.CompletedHight);
                 _rows.Add(row.transform);
