@@ -175,6 +175,10 @@ namespace ColorGarden
 
           void Step7_ExitLevel(DraggbleObject unused)
           {
+               // unsubscribe from all these events                
+               BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
+               BlockManager.instance.BlockClicked -= Step7_ExitLevel;
+
                StartCoroutine(Step7_ExitLevelCoroutine());
           }
 
@@ -187,10 +191,6 @@ namespace ColorGarden
                 //Block everything but the specified target, point to it with the tip hand
                var pressArea = MainUI.instance.TutorialBlocker.BlockAllElse(blockTarget: _tileBackButtonTutorial.Transform, blockTargetClick: null);
                 MainUI.instance.TutorialBlocker.TutorialHand.SetTipOn(position: pressArea.center, rotationDegrees: 45f, spawnOffset: new Vector2(50f, -50f), handTipType: TutorialTipHand.HandTipType.Point);
-
-               // unsubscribe from all these events                
-               BlockManager.instance.BlockPointerDown -= Step7_ExitLevel;
-               BlockManager.instance.BlockClicked -= Step7_ExitLevel;
 
                GameUIManager.instance.GameSceneChanged += OnGameScreenChanges;
           }
