@@ -186,7 +186,7 @@ public class GalleryUI : MonoSingleton<GalleryUI>, IGalleryView
             if (t1.Data.Order > t2.Data.Order)
                 return 1;
 
-            return -1;
+            return t1.Data.Order < t2.Data.Order ? -1 : 0;
         }
     }
 

@@ -19,7 +19,7 @@ namespace ColorGarden
 
             RenderTexture rTex = new RenderTexture(dimensions.x, dimensions.y, 24);
             BeginTileRendering(rTex, dimensions, scale);
-            DrawTileStateTexture(tileState, tileData, dimensions);
+            DrawTileStateTexture(tileState, tileData, GetTilePixelDimensions(tileData, 1));
             EndTileRendering();
 
             Texture2D tex = new Texture2D(rTex.width, rTex.height, TextureFormat.RGBA32, false, false);
