@@ -20,6 +20,7 @@ public static class AnimationUtils
             yield return null;
         }
         onProgress(1);
+        onComplete.SafeInvoke();
         yield break;
     }
     
@@ -50,7 +51,11 @@ public static class AnimationUtils
 
     public static IEnumerator AnimationProcess(AtoBItem item, BezierSegment biser, MotionData motionData, MonoBehaviour mono, List<bool> coroutinsHolder, Action<AtoBItem> onReleaseItem, Action onComplete = null,  bool reverse = false)
     {
-        if (item == null) yield break;
+        if (item == null)
+        {
+            coroutinsHolder.RemoveAt(0);
+            yield break;
+        }
         
         item.gameObject.SetActive(true);
         

@@ -14,20 +14,22 @@ public class Breather : MonoBehaviour
 
 	void Start () 
 	{		
+		baseScale = transform.localScale;
 		if (UntilClicked)
 		{
 			if (PlayerPrefs.GetInt(gameObject.name, 0) == 1)
+			{
+				enabled = false;
 				return;
+			}
 			
 			GetComponent<Button>().onClick.AddListener(OnClick);
 		}
-		
-		baseScale = transform.localScale;
 	}
 
 	void OnEnable()
 	{
-		Breath();
+		StartCoroutine(DelayedStart());
 	}
 
 	void OnDisable()
@@ -37,6 +39,7 @@ public class Breather : MonoBehaviour
 
 	void Dismiss()
 	{
+		StopAllCoroutines();
 		LeanTween.cancel(gameObject);
 		transform.localScale = baseScale;
 	}

@@ -23,7 +23,8 @@ public class ScaleAppearance : MonoBehaviour
 
 	void OnEnable()
 	{
-		baseScale = transform.localScale;
+		if (baseScale == Vector3.zero)
+			baseScale = transform.localScale;
 		transform.localScale = Vector3.zero;
 
 		LeanTweenType ease = _easeBack ? LeanTweenType.easeOutBack : LeanTweenType.easeOutExpo;

@@ -20,9 +20,13 @@ public class UIAppearance : MonoBehaviour
     protected virtual void Awake()
     {
         _rect = GetComponent<RectTransform>();
-        _rect.pivot = _pivotOffScreen;
         if (_moveOnRect)
+        {
             _pivotOnScreen = _rect.anchoredPosition;
+            _rect.anchoredPosition = _pivotOffScreen;
+        }
+        else
+            _rect.pivot = _pivotOffScreen;
 
         if (!_useFade) return;
         

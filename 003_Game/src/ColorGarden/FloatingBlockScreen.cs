@@ -40,8 +40,14 @@ namespace ColorGarden
             _blockCanvas.interactable = false;
             gameObject.SetActive(true);
 
+            if (!IsShown)
+                LeanTween.cancel(gameObject);
             IsShown = true;
-            if (_blockCanvas.alpha == 1f) return;
+            if (_blockCanvas.alpha == 1f)
+            {
+                AnimationUtils.SafeInvoke(onDone);
+                return;
+            }
             _blockCanvas.alpha = 0;
             if (!immediate)
             {

@@ -1,9 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using ColorGarden;
 using Newtonsoft.Json.Linq;
+using QuadeVo.AtoB;
+using StoreTests;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace GameHostTests
 {
@@ -221,6 +230,102 @@ namespace GameHostTests
         {
             var at = lines.First(l => l.StartsWith("Canvas/Board/Map at ("))["Canvas/Board/Map at (".Length..^1].Split(", ");
             return (double.Parse(at[0]), double.Parse(at[1]));
+        }
+    }
+
+    // The tile builder's animations in this process, run by the engine stand-in's frames: star flights, the loading screen, appearing and pulsing buttons.
+    [Collection(InProcess.Name)]
+    public class TileAnimationTests : PrefsFolderTests
+    {
+        [Fact]
+        public void AStarFlightOfABodyTypeWithNoBodyCompletesWithoutItems()
+        {
+            var fx = new GameObject("AtoBFx").AddComponent<AtoBFxController>();
+            var done = false;
+            fx.StartAtoB(2, BodyType.Coins.ToString(), new BezierSegment(Vector3.zero, Vector3.zero, Vector3.one, Vector3.one), new MotionData(), onCompleteAllItems: () => done = true);
+            Assert.True(Frames(() => done, 2));
+            Object.Destroy(fx.gameObject);
+            EngineHost.RunFrame();
+        }
+
+        [Fact]
+        public void TheLoadingScreenShownAgainWhileItFadesOutStaysShownAndCallsBack()
+        {
+            var screen = Make<FloatingBlockScreen>(("_fadeTime", 1f), ("_background", new GameObject("_background").AddComponent<Image>().gameObject));
+            screen.gameObject.SetActive(true);
+            var done = 0;
+            screen.Show(() => done++);
+            Assert.True(Frames(() => done == 1, 2));
+            screen.Show(() => done++);
+            Assert.Equal(2, done);
+
+            screen.Hide();
+            EngineHost.RunFrame();
+            screen.Show(() => done++);
+            Assert.True(Frames(() => done == 3, 3));
+            Assert.True(screen.IsShown && screen.gameObject.activeSelf);
+            Object.Destroy(screen.gameObject);
+            EngineHost.RunFrame();
+        }
+
+        [Fact]
+        public void AppearancesKeepTheirPlaceAndSize_OnRect_WhenReenabledMidway_AndOnAButtonClickedInAnEarlierSession()
+        {
+            EngineHost.SetPrefsFile(Prefs);
+            var onRect = Make<UIAppearance>(("_moveOnRect", true), ("_pivotOffScreen", new Vector2(0, -900)));
+            onRect.gameObject.SetActive(true);
+            var rect = onRect.GetComponent<RectTransform>();
+            Assert.Equal((new Vector2(0.5f, 0.5f), new Vector2(0, -900)), (rect.pivot, rect.anchoredPosition));
+            onRect.Show(true, false);
+            Assert.Equal(Vector2.zero, rect.anchoredPosition);
+
+            var scaled = Make<ScaleAppearance>(("_duration", 1f), ("_easeBack", false));
+            scaled.transform.localScale = Vector3.one * 2;
+            scaled.gameObject.SetActive(true);
+            EngineHost.RunFrame();
+            scaled.gameObject.SetActive(false);
+            scaled.gameObject.SetActive(true);
+            Assert.True(Frames(() => scaled.transform.localScale == Vector3.one * 2, 3));
+
+            var button = Make<Button>().gameObject;
+            button.AddComponent<Breather>().UntilClicked = true;
+            PlayerPrefs.SetInt(button.name, 1);
+            button.SetActive(true);
+            Frames(() => false, 0.3);
+            button.SetActive(false);
+            Assert.Equal(Vector3.one, button.transform.localScale);
+            foreach (var go in new[] { onRect.gameObject, scaled.gameObject, button })
+            {
+                Object.Destroy(go);
+            }
+            EngineHost.RunFrame();
+        }
+
+        // A component on a new inactive object, its serialized fields set as a scene sets them before it wakes.
+        private static T Make<T>(params (string Name, object Value)[] fields) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            var component = go.AddComponent<T>();
+            foreach (var (name, value) in fields)
+            {
+                typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+            }
+            return component;
+        }
+
+        // Runs frames, as the host does, until the condition holds or the seconds pass; whether it held.
+        private static bool Frames(Func<bool> until, double seconds)
+        {
+            for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(10))
+            {
+                EngineHost.RunFrame();
+                if (until())
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 }

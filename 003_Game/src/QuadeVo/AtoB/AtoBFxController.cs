@@ -41,7 +41,10 @@ namespace QuadeVo.AtoB
             for (int i = 0; i < count; i++)
             {
                 var item = CreateItem(itemBasePrefab, pos, type);
-                item.gameObject.SetActive(false);
+                if (item != null)
+                {
+                    item.gameObject.SetActive(false);
+                }
                 result.Add(item);
             }
 
