@@ -1,4 +1,4 @@
-// Stand-in for the ironSource ads SDK: a rewarded video is always available and shows at once, reporting opened, rewarded and closed.
+// Stand-in for the ironSource ads SDK: a rewarded video is always available and shows at once, reporting opened, rewarded and closed (only test code may skip the reward).
 using System;
 using UnityEngine;
 
@@ -12,10 +12,15 @@ public static class IronSourceEvents
     public static event Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent;
     public static event Action onRewardedVideoAdClosedEvent;
 
+    internal static bool Skipped;
+
     internal static void ShowRewardedVideo()
     {
         onRewardedVideoAdOpenedEvent?.Invoke();
-        onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
+        if (!Skipped)
+        {
+            onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
+        }
         onRewardedVideoAdClosedEvent?.Invoke();
     }
 }

@@ -20,7 +20,7 @@ namespace StoreTests
     }
 
     // The built host run in this test's process, in a load context of its own (the game keeps static state),
-    // so that test code can set the billing seam; typed commands go to its input, its console is read line by line.
+    // so that test code can set the billing and rewarded-video seams; typed commands go to its input, its console is read line by line.
     public sealed class InProcessGame : IDisposable
     {
         private readonly BlockingCollection<string> _input = new BlockingCollection<string>();
@@ -33,12 +33,14 @@ namespace StoreTests
         private readonly Thread _thread;
         private int _marks;
 
-        private InProcessGame(string serverUrl, string prefsFile, bool paid)
+        private InProcessGame(string serverUrl, string prefsFile, bool paid, bool videosSkipped)
         {
             var host = GameHost.HostDll();
             _context = new Context(Path.GetDirectoryName(host));
             var billing = _context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Purchasing.CodelessIAPStoreListener");
             billing.GetField("Paid", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, paid);
+            var videos = _context.LoadFromAssemblyName(new AssemblyName("Sdk")).GetType("IronSourceEvents");
+            videos.GetField("Skipped", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, videosSkipped);
             var main = _context.LoadFromAssemblyPath(host).GetType("Host.Program").GetMethod("Main");
             var output = new LineWriter(line =>
             {
@@ -54,9 +56,9 @@ namespace StoreTests
 
         public string Output => _output.ToString();
 
-        public static InProcessGame Start(string serverUrl, string prefsFile, bool paid)
+        public static InProcessGame Start(string serverUrl, string prefsFile, bool paid, bool videosSkipped = false)
         {
-            return new InProcessGame(serverUrl, prefsFile, paid);
+            return new InProcessGame(serverUrl, prefsFile, paid, videosSkipped);
         }
 
         public void Send(params string[] commands)

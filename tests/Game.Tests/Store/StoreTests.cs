@@ -11,7 +11,7 @@ namespace StoreTests
     // Jobs D1–D4 through the host: the store, the VIP popup, the out-of-coins and out-of-energy popups, interstitials and ad events.
     public class StoreTests : PrefsFolderTests
     {
-        private const string DecorationRow = "{\"CompletedHight\":2,\"EarnedStars\":1,\"IsBoughtByEnergy\":true,\"BlocksAlreadyDrawn\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":1},{\"x\":0,\"y\":1,\"z\":0}]}";
+        internal const string DecorationRow = "{\"CompletedHight\":2,\"EarnedStars\":1,\"IsBoughtByEnergy\":true,\"BlocksAlreadyDrawn\":[{\"x\":0,\"y\":0,\"z\":0},{\"x\":1,\"y\":0,\"z\":1},{\"x\":0,\"y\":1,\"z\":0}]}";
         // Progress of a player past the tutorial, with energy and coins that do not grow during a test, and the given progress fields.
         internal static JObject Progress(int energy, double coins, params string[] fields)
         {
@@ -188,6 +188,35 @@ namespace StoreTests
             Assert.Single(Regex.Matches(await game.Quit(), @"\[ads\] interstitial"));
             var requests = await server.WaitFor("event:Ad_Clicked");
             Assert.Contains("event:Ad_Shown", requests);
+        }
+    }
+
+    // Job D3's videos closed before their reward: the ads seam is set by this test, so the game runs in the test's own process.
+    [Collection(InProcess.Name)]
+    public class SkippedVideoTests : PrefsFolderTests
+    {
+        [Fact]
+        public async Task D3_AVideoClosedUnrewardedAddsNoEnergyNorCoins_ThePopupStaysAndNothingIsCounted()
+        {
+            await using var server = await GameServer.Start();
+            var prefs = WritePrefs(StoreTests.Progress(0, 0, StoreTests.Tile("1_OutDoor", 3, 0, StoreTests.DecorationRow)));
+            using (var game = InProcessGame.Start(server.Url, prefs, false, true))
+            {
+                await game.ShowWhen("Tiles", "WorldTile[3,1]");
+                game.Send("tap WorldTile[3,1]", "tap SpentEnergyForColorTilePopup/_submitButton", "tap OutOfEnergyPopup/_getRewardButton");
+                await game.WaitFor("[ads] rewarded video");
+                Assert.NotEmpty(await game.Show("OutOfEnergyPopup/_getRewardButton"));
+                Assert.EndsWith("_energyLabel \"0\"", (await game.Show("_energyLabel")).Single());
+                game.Send("tap OutOfEnergyPopup/_closeButton", "tap WorldTile[3,0]");
+                await game.ShowWhen("BlockSelector", "Flower/_button");
+                game.Send("tap Flower/_button", "tap Block:[1,2,1]", "tap OutOfCoinsPopup/_getADsRewardButton");
+                await game.WaitFor("[ads] rewarded video");
+                Assert.NotEmpty(await game.Show("OutOfCoinsPopup/_getADsRewardButton"));
+                Assert.EndsWith("_coinsLabel \"0\"", (await game.Show("_coinsLabel")).Single());
+                game.Send("quit");
+                await game.WaitFor("[host] quit");
+            }
+            Assert.All(SavedProgress()["RewardVideoDates"], v => Assert.Equal((0, 0), ((int)v["EnergyRVCounter"], (int)v["CoinsRVCounter"])));
         }
     }
 }

@@ -63,6 +63,10 @@ namespace ColorGarden.Lobby.Views.Popups
             IsInteractableADsRewardButton = GameManager.instance.IsCoinsRVAvailable(LastUnlockedMapID);
         }
 
+        private void OnEnable() => IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+
+        private void OnDisable() => IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
+
         private void FixedUpdate()
         {
             if (GameManager.instance.GetNextRVCoinsDate(LastUnlockedMapID) > DateTime.Now)
@@ -120,9 +124,12 @@ namespace ColorGarden.Lobby.Views.Popups
             }
 
             IronSource.Agent.showRewardedVideo();
+        }
 
-            // The coin total is the paid amount plus the reward, written through the top panel as
-            // soon as the show call returns.
+        private void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
+        {
+            // The coin total is the paid amount plus the reward, written through the top panel once
+            // the video reports its reward.
             var newCoinsValue = GameManager.instance.GetPaidCoinsAmount() + CoinsRvSystem.CoinsRVAmount;
             
             TopPanelView.instance.UpdateCoinsAmount(newCoinsValue);

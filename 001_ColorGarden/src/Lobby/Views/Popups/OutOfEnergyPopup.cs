@@ -62,6 +62,10 @@ namespace ColorGarden.Lobby.Views.Popups
             IsInteractableADsRewardButton = GameManager.instance.IsEnergyRVAvailable(LastUnlockedMapID);
         }
 
+        private void OnEnable() => IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+
+        private void OnDisable() => IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
+
         private void InitButtons()
         {
             _closeButton.onClick.AddListener(HandleCloseButtonClick);
@@ -134,7 +138,10 @@ namespace ColorGarden.Lobby.Views.Popups
             }
 
             IronSource.Agent.showRewardedVideo();
+        }
 
+        private void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
+        {
             // The new total is the current main energy amount plus the pack, passed to the top
             // panel together with the "RV_Completed" string.
             var newEnergyValue = GameManager.instance.GetBlockEnergy().Amount + _resourcesConfig.AddEnergyPerRV;
