@@ -14,6 +14,7 @@ namespace ColorGarden.Lobby.Controllers
         private readonly IPurchaseStoreUI _purchaseStore;
         private readonly IPurchaseStoreUI _purchaseVipStore;
         private IPurchaseStoreUI PurchaseStore => _gameManager.IsVIPSubscribed ? _purchaseVipStore : _purchaseStore;
+        private IPurchaseStoreUI _subscribedStore;
 
         public SaveDataController(
             IGameManager gameManager,
@@ -35,13 +36,14 @@ namespace ColorGarden.Lobby.Controllers
 
         protected override void AddEventHandlers()
         {
-            PurchaseStore.Purchased += OnProductPurchased;
+            _subscribedStore = PurchaseStore;
+            _subscribedStore.Purchased += OnProductPurchased;
             _gameManager.VipPurchaseCompleted += OnProductPurchased;
         }
 
         protected override void RemoveEventHandlers()
         {
-            PurchaseStore.Purchased -= OnProductPurchased;
+            _subscribedStore.Purchased -= OnProductPurchased;
             _gameManager.VipPurchaseCompleted -= OnProductPurchased;
         }
         
