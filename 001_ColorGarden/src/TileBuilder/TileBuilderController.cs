@@ -376,9 +376,9 @@ namespace ColorGarden.TileBuilder
             
             if(AllRowLevelsCompleted() && _gameModel.CurrentLevelState.EarnedStars < 3)
             {
+                _earnedStarsPerPlaySession += 3 - _gameModel.CurrentLevelState.EarnedStars;
                 _gameLogicView.TriggerStarsPrizeReach(3 - _gameModel.CurrentLevelState.EarnedStars, block);
                 _gameModel.UpdateEarnedStarsAndHarvesting(3);
-                _earnedStarsPerPlaySession++;
             }
         }
     }
