@@ -1,4 +1,5 @@
 using System;
+using ApiCommunication.Exceptions;
 using ColorGarden.Authentication.Api;
 using ColorGarden.Player;
 using Infra.Communication;
@@ -56,11 +57,16 @@ namespace ColorGarden.Communication.Authentication.Login
                 var refreshResponse = await _authenticationApi.Refresh(refreshToken);
                 return new UserSession(refreshResponse.sessionToken, refreshResponse.refreshToken);
             }
-            catch (Exception e)
+            catch (ApiResponseException e) when (ResponseErrorCode.AuthErrors.Contains(e.ErrorCode))
             {
                 Log.Warn(LogGroups.Authentification,
                     "Failed to refresh login session. Start authentication flow.", e);
                 return await AuthenticateInternal();
+            }
+            catch (Exception e)
+            {
+                Log.Warn(LogGroups.Authentification, "Failed to refresh login session.", e);
+                return null;
             }
         }
 
