@@ -8,8 +8,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using ApiCommunication.Exceptions;
 using Assets.Core.LorleNia.Scripts.Meta;
 using ColorGarden;
+using ColorGarden.Api;
 using ColorGarden.Communication;
 using ColorGarden.Installers;
 using ColorGarden.Player;
@@ -38,6 +40,7 @@ namespace GameNetworkTests
         private readonly List<WebApplication> _servers = new List<WebApplication>();
         private readonly ConcurrentQueue<string> _requests = new ConcurrentQueue<string>();
         private string _url;
+        private string _dropped;
 
         public async Task InitializeAsync()
         {
@@ -79,6 +82,22 @@ namespace GameNetworkTests
             Assert.True(await SignIn(game));
             Assert.Equal(new[] { "/auth/refresh", "/auth/register/android", "/auth/login" }, Requests());
             Assert.NotEqual("stale-refresh", new PlayerPrefsLocalStorage().GetData<UserSession>().RefreshToken);
+        }
+
+        [Fact]
+        public async Task ARefreshLostToTheNetworkKeepsTheStoredSession()
+        {
+            await SignIn(await Run(_url));
+            var stored = new PlayerPrefsLocalStorage().GetData<UserSession>().RefreshToken;
+            Requests();
+            _dropped = "/auth/refresh";
+            Assert.False(await SignIn(await Run(_url)));
+            Assert.DoesNotContain("/auth/register/android", Requests());
+            Assert.Equal(stored, new PlayerPrefsLocalStorage().GetData<UserSession>().RefreshToken);
+
+            _dropped = null;
+            Assert.True(await SignIn(await Run(_url)));
+            Assert.Equal(new[] { "/auth/refresh" }, Requests());
         }
 
         [Fact]
@@ -130,6 +149,14 @@ namespace GameNetworkTests
         }
 
         [Fact]
+        public async Task AServerErrorUnderTheReconnectPopupReachesTheCaller()
+        {
+            var game = await Run(_url);
+            await Assert.ThrowsAsync<ApiResponseException>(() => game.Resolve<IExecutionStrategies>()
+                .RetryIfNoInternetWithReconnectPopup(() => game.Resolve<IPlayerDataApi>().GetData(), null, CancellationToken.None));
+        }
+
+        [Fact]
         public async Task ASilentServerEndsEachTryAtTheGamesTimeout()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -174,6 +201,11 @@ namespace GameNetworkTests
             server.Use(async (context, next) =>
             {
                 _requests.Enqueue(context.Request.Path);
+                if (context.Request.Path == _dropped)
+                {
+                    context.Abort();
+                    return;
+                }
                 await next();
             });
             await server.StartAsync();

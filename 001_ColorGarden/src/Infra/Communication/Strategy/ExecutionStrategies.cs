@@ -50,9 +50,9 @@ namespace Infra.Communication.Strategy
             int maximumRetries = 1
         ) where TException : Exception
         {
-            return RetryOnException<T, ApiResponseException>(funcOfTask, async (e) =>
+            return RetryOnException<T, TException>(funcOfTask, async (e) =>
             {
-                if (ResponseErrorCode.AuthErrors.Contains(e.ErrorCode))
+                if (e is ApiResponseException apiException && ResponseErrorCode.AuthErrors.Contains(apiException.ErrorCode))
                 {
                     await _loginService.Authenticate();
                 }
@@ -74,12 +74,12 @@ namespace Infra.Communication.Strategy
                     LogError($"{ex}");
 
                     if (!ExceptionHelper.IsNoInternet(ex))
-                        break;
+                        throw;
                     
                     LogError($"popup.SetActiveAnimated Not satisfied condition");
 
                     popup.SetActive(true);
-                    await ExceptionHelper.WaitForInternet(CancellationToken.None);
+                    await ExceptionHelper.WaitForInternet(token);
                     popup.SetActive(false);
                     
                     LogError($"popup.SetActiveAnimated Exit from popup");
