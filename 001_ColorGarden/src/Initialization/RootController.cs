@@ -18,9 +18,9 @@ namespace ColorGarden.Initialization
         {
         }
         
-        protected override void OnStart()
+        protected override async void OnStart()
         {
-            Initialize();
+            await Initialize();
         }
 
         private async Task Initialize()
