@@ -42,7 +42,7 @@ namespace ColorGarden.Communication.RequestConveyor
                 }
                 catch (Exception)
                 {
-                    return response;
+                    throw;
                 }
             }
         }
