@@ -110,7 +110,7 @@ namespace GameServicesTests
         }
 
         // Runs frames, as the host does, until the condition holds or the seconds pass; whether it held.
-        private static bool Frames(Func<bool> until, double seconds)
+        internal static bool Frames(Func<bool> until, double seconds)
         {
             for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(10))
             {

@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using ColorGarden;
 using Newtonsoft.Json.Linq;
@@ -12,6 +10,7 @@ using StoreTests;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameServicesTests.ServiceRulesTests;
 using Object = UnityEngine.Object;
 
 namespace GameHostTests
@@ -312,20 +311,6 @@ namespace GameHostTests
                 typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
             }
             return component;
-        }
-
-        // Runs frames, as the host does, until the condition holds or the seconds pass; whether it held.
-        private static bool Frames(Func<bool> until, double seconds)
-        {
-            for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(10))
-            {
-                EngineHost.RunFrame();
-                if (until())
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 }
