@@ -385,15 +385,15 @@ public static class AnalyticsManager
 			var dicData = analyticsEvent.Data;
 			var dic = new Dictionary<string, object> {{"event", analyticsEvent.EventName}, {"properties", dicData}, {"guid", Guid.NewGuid().ToString() } };
 			var json = JsonConvert.SerializeObject(dic);
-			var myvarStr = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
-			var ba1 = Encoding.ASCII.GetBytes(myvarStr);
+			var base64Json = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+			var base64Bytes = Encoding.ASCII.GetBytes(base64Json);
 			if (MonoSingleton<AnalyticsEventSender>.instance.UseAmazonSQS)
 			{
-				MonoSingleton<AnalyticsEventSender>.instance.SendEvent(ba1, myvarStr);
+				MonoSingleton<AnalyticsEventSender>.instance.SendEvent(base64Bytes, base64Json);
 			}
 			else
 			{
-				MonoSingleton<AnalyticsEventSender>.instance.SendEvent(ba1);
+				MonoSingleton<AnalyticsEventSender>.instance.SendEvent(base64Bytes);
 			}
 		}
 		catch (Exception e)
