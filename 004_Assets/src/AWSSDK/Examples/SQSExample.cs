@@ -127,14 +127,12 @@ namespace AWSSDK.Examples
                 return;
             }
 
-            var messageBody = msg;
-        
-            if (string.IsNullOrEmpty(messageBody))
+            if (string.IsNullOrEmpty(msg))
             {
                 UnityEngine.Debug.Log("No Message to send");
                 return;
             }
-            SqsClient.SendMessageAsync(queueUrl, messageBody, result => {
+            SqsClient.SendMessageAsync(queueUrl, msg, result => {
                     if (result.Exception == null)
                     {
                         Debug.Log("Message Sent");
