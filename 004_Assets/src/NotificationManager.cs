@@ -97,7 +97,7 @@ public static class NotificationManager
         JellyTools.Utils.JBMonoHelper.HelperGameObject.ApplicationPause += OnApplicationPause;
     }
 
-    private static void OnSceneManagerActiveSceneChanged(Scene scene1, Scene scene2)
+    private static void OnSceneManagerActiveSceneChanged(Scene previousScene, Scene newScene)
     {
         OnInitialized = null;
     }
