@@ -1,7 +1,7 @@
+#region
+
 using Newtonsoft.Json;
 using UnityEngine;
-
-#region
 
 #endregion
 

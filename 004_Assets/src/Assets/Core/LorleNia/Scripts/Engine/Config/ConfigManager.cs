@@ -1,6 +1,6 @@
-using UnityEngine;
-
 #region
+
+using UnityEngine;
 
 #endregion
 
