@@ -36,9 +36,9 @@ namespace ColorGarden
             }
         }
 
-        private async Task ShowTileBuilder(LobbyResult resultResult)
+        private async Task ShowTileBuilder(LobbyResult lobbyResult)
         {
-            var tileBuilderData = new TileBuilderData(resultResult.Coords, resultResult.SpendEnergy);
+            var tileBuilderData = new TileBuilderData(lobbyResult.Coords, lobbyResult.SpendEnergy);
             var controllerResult = await ControllerExtensions.CreateAndAddController<TileBuilderController, TileBuilderResult>(this, tileBuilderData);
 
             if (controllerResult.IsCompleted && !StopToken.IsCancellationRequested)

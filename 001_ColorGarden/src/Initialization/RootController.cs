@@ -42,9 +42,9 @@ namespace ColorGarden.Initialization
             if (loadResult.IsCompleted && !StopToken.IsCancellationRequested) ProcessLoadResult(loadResult.Result);
         }
 
-        private void ProcessLoadResult(LoadResult loadResultResult)
+        private void ProcessLoadResult(LoadResult loadResult)
         {
-            CreateAndStart<GameRootController>(loadResultResult);
+            CreateAndStart<GameRootController>(loadResult);
         }
 
         protected override void OnStop()
