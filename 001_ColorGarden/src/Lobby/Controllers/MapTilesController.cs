@@ -112,8 +112,7 @@ namespace ColorGarden.Lobby.Controllers
 
         private async void TopPanelOnOpenTilePopup(Vector2Int tileCoord)
         {
-            var params_ = tileCoord;
-            var result = await this.CreateAndAddController<SpentEnergyForColorTilePopupController, PopupControllerResult>(params_);
+            var result = await this.CreateAndAddController<SpentEnergyForColorTilePopupController, PopupControllerResult>(tileCoord);
             if (result.IsCompleted && result.Result.Submitted)
             {
                 TopPanelViewOnAttemptTileAccess(tileCoord, true);
