@@ -56,12 +56,11 @@ namespace ColorGarden.Installers
             ProxyInfoProvider proxyProvider = arg.Container.Resolve<ProxyInfoProvider>();
             return () =>
             {
-                HttpClient httpClient = new HttpClient(new HttpClientHandler()
+                return new HttpClient(new HttpClientHandler()
                 {
                     Proxy = new System.Net.WebProxy(proxyProvider.ProxyUri, false),
                     UseProxy = proxyProvider.IsProxyActive
                 });
-                return httpClient;
             };
         }
     }
