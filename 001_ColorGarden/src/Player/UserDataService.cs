@@ -26,22 +26,20 @@ namespace ColorGarden.Player
 
         public async Task<SetPlayerDataResponse> SaveUserData(PlayerProgressData data, CancellationToken stopToken)
         {
-            var response = await Exec
+            return await Exec
                 .AsyncBlock(() => _api.SetData(data))
                 .With(func => _executionStrategies.RetryOnAuthException<SetPlayerDataResponse, ApiResponseException>(func))
                 .With(func => _executionStrategies.IgnoreException<AppException, SetPlayerDataResponse>(func))
                 .Build();
-            return response;
         }
 
         public async Task<PlayerDataResponse> GetUserData(CancellationToken stopToken)
         {
-            var response = await Exec
+            return await Exec
                 .AsyncBlock(() => _api.GetData())
                 .With(func => _executionStrategies.RetryOnAuthException<PlayerDataResponse, ApiResponseException>(func))
                 .With(func => _executionStrategies.IgnoreException<AppException, PlayerDataResponse>(func))
                 .Build();
-            return response;
         }
     }
 }
