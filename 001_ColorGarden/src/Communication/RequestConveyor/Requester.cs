@@ -10,10 +10,10 @@ namespace ColorGarden.Communication.RequestConveyor
 {
     public class Requester : global::ApiCommunication.API.Infra.Conveyor.RequestConveyor
     {
-        public Requester(RepeatRequestConveyorStep step1, ExpiredSessionTokenRequestConveyorStep step2, ApiRequestManager apiRequestManager) : base(apiRequestManager)
+        public Requester(RepeatRequestConveyorStep repeatStep, ExpiredSessionTokenRequestConveyorStep expiredSessionTokenStep, ApiRequestManager apiRequestManager) : base(apiRequestManager)
         {
-            // Steps gets only step1, the repeat step.
-            Steps = new[] {step1};
+            // Steps gets only the repeat step.
+            Steps = new[] {repeatStep};
         }
     }
 }
