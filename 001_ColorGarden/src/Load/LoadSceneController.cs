@@ -34,11 +34,11 @@ namespace ColorGarden.Load
 
         protected override void OnStart()
         {
-            if (SceneManager.GetActiveScene().buildIndex == 1)
+            if (SceneManager.GetActiveScene().buildIndex == SceneConsts.Loader)
             {
                 _timer.StartStopWatch();
 
-                _async = SceneManager.LoadSceneAsync(2, LoadSceneMode.Additive);
+                _async = SceneManager.LoadSceneAsync(SceneConsts.Game, LoadSceneMode.Additive);
                 _async.allowSceneActivation = false;
             }
             else
@@ -76,7 +76,7 @@ namespace ColorGarden.Load
             
             _timer.OnUpdated -= OnTimerUpdate;
 
-            SceneManager.UnloadSceneAsync(1);
+            SceneManager.UnloadSceneAsync(SceneConsts.Loader);
             
             Complete(new LoadResult(this));
         }
