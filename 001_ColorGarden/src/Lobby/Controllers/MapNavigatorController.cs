@@ -80,14 +80,14 @@ namespace ColorGarden.Lobby.Controllers
             }
 
             var mapModel = _gameLogicView.GameModel.CurrentMapData;
-            var mapTab = _gameLogicView.GameModel.GameData.maps;
+            var maps = _gameLogicView.GameModel.GameData.maps;
 
-            var maps = mapModel != null
-                ? mapTab.FirstOrDefault(m => m.id == mapModel.Name)
-                : mapTab.First();
-            maps ??= mapTab.First();
+            var map = mapModel != null
+                ? maps.FirstOrDefault(m => m.id == mapModel.Name)
+                : maps.First();
+            map ??= maps.First();
 
-            return new MapDto { Id = maps.id, NotLoadWorld = !_data.ReloadWorld };
+            return new MapDto { Id = map.id, NotLoadWorld = !_data.ReloadWorld };
         }
     }
 }
