@@ -17,7 +17,7 @@ namespace ColorGarden.Communication.Communicators
 
                 if (errorResponse.code != 0)
                 {
-                    response = new UniformResponse<T> ((long) errorResponse.code);
+                    response = new UniformResponse<T> (errorResponse.code);
                 }
             }
             catch (Newtonsoft.Json.JsonException e)

@@ -18,7 +18,7 @@ namespace ColorGarden.Communication.Communicators
 
                 if (errorResponse.resultCode != 0)
                 {
-                    response = new UniformResponse<T> ((long) errorResponse.resultCode);
+                    response = new UniformResponse<T> (errorResponse.resultCode);
                 }
             }
             catch (Newtonsoft.Json.JsonException e)
