@@ -52,7 +52,7 @@ namespace ColorGarden.Lobby.Views.Popups
 
         public int HarvestingPerStar => int.Parse(_harvestingPerStarTI.text);
 
-        public float HarvestingOfflineRateTi => float.Parse(_harvestingOfflineRateTi.text);
+        public float HarvestingOfflineRate => float.Parse(_harvestingOfflineRateTi.text);
 
         public float HarvestingRewardPeriod => float.Parse(_harvestingPerDayPeriod.text);
 

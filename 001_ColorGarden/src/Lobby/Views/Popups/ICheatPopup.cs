@@ -16,7 +16,7 @@ namespace ColorGarden.Lobby.Views.Popups
         int EnergyCap { get; }
         int InitHarvestingPerMin { get; }
         int HarvestingPerStar { get; }
-        float HarvestingOfflineRateTi { get; }
+        float HarvestingOfflineRate { get; }
         float HarvestingRewardPeriod { get; }
         float HarvestingUpdateUI { get; }
         int StartNewUserCoins { get; }
