@@ -142,8 +142,7 @@ namespace Game.Scripts.Model
         
         public TileMapData GetCurrentTileData(int x, int y)
         {
-            var random = _currentMapData._tiles[x, y];
-            _currenLevelData = random;
+            _currenLevelData = _currentMapData._tiles[x, y];
             _currentRow = 0;
             return _currenLevelData;
         }
