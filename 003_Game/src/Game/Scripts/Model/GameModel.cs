@@ -217,14 +217,14 @@ namespace Game.Scripts.Model
         
         public void LoadNextWorld()
         {
-            var mapId =Mathf.Repeat((float) _gameData.maps.IndexOf(_currentMapDescription) + 1, _gameData.maps.Count);
-            _ = LoadWorld(_gameData.maps[(int) mapId].id);
+            var mapIndex =Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) + 1, _gameData.maps.Count);
+            _ = LoadWorld(_gameData.maps[(int) mapIndex].id);
         }
         
         public void LoadPrevWorld()
         {
-            var mapId =Mathf.Repeat((float) _gameData.maps.IndexOf(_currentMapDescription) - 1, _gameData.maps.Count);
-            _ = LoadWorld(_gameData.maps[(int) mapId].id);
+            var mapIndex =Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) - 1, _gameData.maps.Count);
+            _ = LoadWorld(_gameData.maps[(int) mapIndex].id);
         }
 
         public int GetAllBlocksForHeightLevel(int heightLevel, TileMapData levelData)
