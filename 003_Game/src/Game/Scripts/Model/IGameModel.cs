@@ -7,7 +7,7 @@ namespace Game.Scripts.Model
 {
     public interface IGameModel
     {
-        void SetUserData(PlayerProgressData _loadedData);
+        void SetUserData(PlayerProgressData loadedData);
         void SaveUserData();
         PlayerProgressData UserProgression { get; }
         TileState CurrentLevelState { get; }
