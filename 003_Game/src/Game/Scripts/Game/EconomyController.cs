@@ -77,7 +77,7 @@ namespace Game.Scripts.Game
             {
                 var remainingTime = _harvestingNextPayOutDate - DateTime.Now;
                 HarvestingTimerTick.Invoke(remainingTime);
-                _oneSecHarvestingTimerCurrent -= 1;
+                _oneSecHarvestingTimerCurrent -= TIMER_TICK_STEP;
             }
         }
 
@@ -98,7 +98,7 @@ namespace Game.Scripts.Game
                 var remainingTime = _energyNextPayOutDate - DateTime.Now;
                 EnergyTimerTick.Invoke(remainingTime);
 
-                _oneSecEnergyTimerCurrent -= 1;
+                _oneSecEnergyTimerCurrent -= TIMER_TICK_STEP;
             }
         }
 
