@@ -81,13 +81,13 @@ namespace Game.Scripts.Game
         private int CalculateAmountPassedTimerPeriods(DateTime lastUpdateDate)
         {
             var durationLeft = DateTime.Now - lastUpdateDate.AddHours(-_gameResourcesConfig.EnergyTimerPeriod);
-            var timerPeriodSpan = TimeSpan.FromHours((double)_gameResourcesConfig.EnergyTimerPeriod);
+            var timerPeriodSpan = TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
 
             int passedPeriods = 0;
             while (durationLeft > timerPeriodSpan)
             {
                 passedPeriods++;
-                durationLeft -= TimeSpan.FromHours((double)_gameResourcesConfig.EnergyTimerPeriod);
+                durationLeft -= TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod);
                 if (passedPeriods > 100)
                 {
                     break;
@@ -101,7 +101,7 @@ namespace Game.Scripts.Game
 
         private void HandleCurrentTimerProgress(double totalHours)
         {
-            var updateTime = DateTime.Now + TimeSpan.FromHours((double)_gameResourcesConfig.EnergyTimerPeriod - totalHours);
+            var updateTime = DateTime.Now + TimeSpan.FromHours(_gameResourcesConfig.EnergyTimerPeriod - totalHours);
             GameManager.instance.UpdateBlockEnergyTimer(updateTime);
         }
 
