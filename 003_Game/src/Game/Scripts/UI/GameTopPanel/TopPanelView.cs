@@ -418,10 +418,10 @@ namespace Game.Scripts.UI.GameTopPanel
         /// </summary>
         private void UpdateCoinsPerTimeData()
         {            
-            var coinsEnergy = _economyController.CalculateRewardCoinsPerPeriod();
-            _coinsView.CoinPerMin = coinsEnergy;
-            GameManager.instance.UpdateCoinsPerMin(coinsEnergy);
-            _coinsView.SetReadyToCollectValue(coinsEnergy);
+            var coinsPerPeriod = _economyController.CalculateRewardCoinsPerPeriod();
+            _coinsView.CoinPerMin = coinsPerPeriod;
+            GameManager.instance.UpdateCoinsPerMin(coinsPerPeriod);
+            _coinsView.SetReadyToCollectValue(coinsPerPeriod);
         }
 
         /// <summary>
