@@ -307,17 +307,17 @@ namespace Assets.Scripts
 
         public List<Tuple<int, int>> CheckForCompletedRequirements()
         {
-            List<Tuple<int, int>> _whicRequirementsIdsAndHeight = new List<Tuple<int, int>>();
+            List<Tuple<int, int>> completedRequirements = new List<Tuple<int, int>>();
 
             foreach (KeyValuePair<Tuple<int, int>, int> curr in _requirements)
             {
                 if (curr.Value == 0)
                 {
-                    _whicRequirementsIdsAndHeight.Add(new Tuple<int, int>(curr.Key.Item1, curr.Key.Item2));
+                    completedRequirements.Add(new Tuple<int, int>(curr.Key.Item1, curr.Key.Item2));
                 }
             }
 
-            return _whicRequirementsIdsAndHeight;
+            return completedRequirements;
         }
 
         public bool ReduceRequirementOfType(int blockId, int yCoord)
