@@ -261,9 +261,7 @@ namespace Assets.Scripts
             yInitial += blockCoordinates.y * 296 / 2.0f;
             yInitial += (ignoreOffset ? 0 : block.YOffset);
 
-            Vector3 position = new Vector3(x, yInitial, 0f);
-
-            return position;
+            return new Vector3(x, yInitial, 0f);
         }
 
         public Sprite GetBlockGraphic(BlockData blockData, BlockPlacementData blockPlacement)
