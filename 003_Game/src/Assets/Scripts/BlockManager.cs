@@ -389,9 +389,9 @@ namespace Assets.Scripts
         public void DisplaySingleRow(int rowIndex)
         {
             Debug.Log("DisplaySingleRow + " + rowIndex);
-            for (int iii = 0; iii < _rows.Count; iii++)
+            for (int i = 0; i < _rows.Count; i++)
             {
-                _rows[iii].gameObject.SetActive(iii == rowIndex);
+                _rows[i].gameObject.SetActive(i == rowIndex);
             }
         }
 
