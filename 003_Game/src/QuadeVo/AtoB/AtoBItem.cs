@@ -9,7 +9,7 @@ namespace QuadeVo.AtoB
         public void InitBody(GameObject prefab)
         {
             ClearHolder();
-            var body=Instantiate(prefab, BodyHolder.position, BodyHolder.rotation,BodyHolder);
+            Instantiate(prefab, BodyHolder.position, BodyHolder.rotation,BodyHolder);
         }
         void ClearHolder()
         {
