@@ -130,15 +130,15 @@ namespace Assets.Scripts
 
             for (int currentHight = DecorationLevelHeight; currentHight < levelData.Height; currentHight++)
             {
-                for (int z = 0; z < levelData.Width; z++)
+                for (int x = 0; x < levelData.Width; x++)
                 {
-                    for (int x = 0; x < levelData.Depth; x++)
+                    for (int z = 0; z < levelData.Depth; z++)
                     {
-                        int blockid = levelData._blocks[z, currentHight, x].Id;
+                        int blockid = levelData._blocks[x, currentHight, z].Id;
                         bool isDecoration = BlockManager.instance.GetBlockData(blockid) != null;
                         if (isDecoration)
                         {
-                            tileState.AddDecoration(new Vector3Int(z, currentHight, x));
+                            tileState.AddDecoration(new Vector3Int(x, currentHight, z));
                         }
                     }
                 }
