@@ -97,7 +97,7 @@ namespace Assets.Scripts
 
         public void SetUpOneTile(Game.BELBEREL_Engine.Scripts.Data.MapData map, int x, int z, float deltaX, float xOffset, float deltaY, TileView tile)
         {
-            TileMapData mapData = GameLogic.instance.GameModel.GetTileMapData(map.Name, x, z);
+            TileMapData tileData = GameLogic.instance.GameModel.GetTileMapData(map.Name, x, z);
 
             tile.SetPlacement(x, z);
             tile.transform.localPosition = new Vector3((x * deltaX) + (z * deltaX) - xOffset, (x * deltaY) - (z * deltaY), 0.0f);
@@ -110,10 +110,10 @@ namespace Assets.Scripts
             }
 
             tile.tileTexture.texture = newRenderTexture;
-            tile.SetVIPState(mapData.IsVIP && !GameManager.instance.IsVIPSubscribed);
+            tile.SetVIPState(tileData.IsVIP && !GameManager.instance.IsVIPSubscribed);
 
             TileState tileState = GameLogic.instance.GameModel.GetTileState(map.Name, x, z);
-            PopulateDecorationsFields(tileState, mapData);
+            PopulateDecorationsFields(tileState, tileData);
 
             //Update Coins on the world map to collect or only current
             //varification of this condition is due to the fact we update all tiles in load and not only the ones with stars
