@@ -27,7 +27,7 @@ namespace QuadeVo.AtoB
             }
             else if (inputPoint.Tangent != null)
             {
-                tangent = inputPoint.Tangent.position;;
+                tangent = inputPoint.Tangent.position;
             }
             
             return new BesierPoint(position, tangent);
