@@ -261,9 +261,7 @@ namespace Assets.Scripts
             yInitial += blockCoordinates.y * 296 / 2.0f;
             yInitial += (ignoreOffset ? 0 : block.YOffset);
 
-            Vector3 position = new Vector3(x, yInitial, 0f);
-
-            return position;
+            return new Vector3(x, yInitial, 0f);
         }
 
         public Sprite GetBlockGraphic(BlockData blockData, BlockPlacementData blockPlacement)
@@ -307,17 +305,17 @@ namespace Assets.Scripts
 
         public List<Tuple<int, int>> CheckForCompletedRequirements()
         {
-            List<Tuple<int, int>> _whicRequirementsIdsAndHeight = new List<Tuple<int, int>>();
+            List<Tuple<int, int>> completedRequirements = new List<Tuple<int, int>>();
 
             foreach (KeyValuePair<Tuple<int, int>, int> curr in _requirements)
             {
                 if (curr.Value == 0)
                 {
-                    _whicRequirementsIdsAndHeight.Add(new Tuple<int, int>(curr.Key.Item1, curr.Key.Item2));
+                    completedRequirements.Add(new Tuple<int, int>(curr.Key.Item1, curr.Key.Item2));
                 }
             }
 
-            return _whicRequirementsIdsAndHeight;
+            return completedRequirements;
         }
 
         public bool ReduceRequirementOfType(int blockId, int yCoord)
@@ -391,9 +389,9 @@ namespace Assets.Scripts
         public void DisplaySingleRow(int rowIndex)
         {
             Debug.Log("DisplaySingleRow + " + rowIndex);
-            for (int iii = 0; iii < _rows.Count; iii++)
+            for (int i = 0; i < _rows.Count; i++)
             {
-                _rows[iii].gameObject.SetActive(iii == rowIndex);
+                _rows[i].gameObject.SetActive(i == rowIndex);
             }
         }
 

@@ -142,8 +142,7 @@ namespace Game.Scripts.Model
         
         public TileMapData GetCurrentTileData(int x, int y)
         {
-            var random = _currentMapData._tiles[x, y];
-            _currenLevelData = random;
+            _currenLevelData = _currentMapData._tiles[x, y];
             _currentRow = 0;
             return _currenLevelData;
         }
@@ -218,14 +217,14 @@ namespace Game.Scripts.Model
         
         public void LoadNextWorld()
         {
-            var mapId =Mathf.Repeat((float) _gameData.maps.IndexOf(_currentMapDescription) + 1, _gameData.maps.Count);
-            _ = LoadWorld(_gameData.maps[(int) mapId].id);
+            var mapIndex =Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) + 1, _gameData.maps.Count);
+            _ = LoadWorld(_gameData.maps[(int) mapIndex].id);
         }
         
         public void LoadPrevWorld()
         {
-            var mapId =Mathf.Repeat((float) _gameData.maps.IndexOf(_currentMapDescription) - 1, _gameData.maps.Count);
-            _ = LoadWorld(_gameData.maps[(int) mapId].id);
+            var mapIndex =Mathf.Repeat(_gameData.maps.IndexOf(_currentMapDescription) - 1, _gameData.maps.Count);
+            _ = LoadWorld(_gameData.maps[(int) mapIndex].id);
         }
 
         public int GetAllBlocksForHeightLevel(int heightLevel, TileMapData levelData)
