@@ -49,7 +49,7 @@ namespace Core.Http
             {
                 var charValue = chars[charIndex + i];
                 // For example, 'é' (0xE9) becomes byte 0xE9, while '€' (0x20AC) becomes 63.
-                bytes[byteIndex + i] = charValue > 0xFF ? Substitution : (byte)charValue;
+                bytes[byteIndex + i] = charValue > MaxChar ? Substitution : (byte)charValue;
             }
 
             return charCount;
