@@ -74,7 +74,7 @@ namespace Core.Http
                 uri: uri,
                 content: request,
                 requestPlacement: requestPlacement,
-                contentType: "application/x-www-form-urlencoded"), token, configureClient);
+                contentType: MediaTypes.XWwwFormUrlencoded), token, configureClient);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Core.Http
                 uri: uri,
                 content: request,
                 requestPlacement: requestPlacement,
-                contentType: "application/x-www-form-urlencoded"), token, configureClient);
+                contentType: MediaTypes.XWwwFormUrlencoded), token, configureClient);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Core.Http
                 uri: uri,
                 content: request,
                 requestPlacement: requestPlacement,
-                contentType: "application/x-www-form-urlencoded"), token, configureClient);
+                contentType: MediaTypes.XWwwFormUrlencoded), token, configureClient);
         }
 
         /// <summary>
