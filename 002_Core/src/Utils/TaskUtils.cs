@@ -29,10 +29,10 @@ namespace Core.Utils
             return cancellationTokenSource;
         }
 
-        private static async void WrapTaskWithCancellation(Task task, CancellationTokenSource cancellationToken)
+        private static async void WrapTaskWithCancellation(Task task, CancellationTokenSource cancellationTokenSource)
         {
             await Task.WhenAny(task);
-            cancellationToken.Cancel();
+            cancellationTokenSource.Cancel();
         }
 
         public static Task FromEvent(Action<Action> subscribe, Action<Action> unSubscribe, CancellationToken cancellationToken = default)
@@ -171,7 +171,7 @@ namespace Core.Utils
         public static Task FromCallback(Action<Action> action, CancellationToken cancellationToken = default)
         {
             var taskSource = new TaskCompletionSource<object>();
-            var token = cancellationToken.Register(() =>
+            var registration = cancellationToken.Register(() =>
             {
                 taskSource.TrySetCanceled();
             });
@@ -179,7 +179,7 @@ namespace Core.Utils
             action(() =>
             {
                 taskSource.TrySetResult(null);
-                token.Dispose();
+                registration.Dispose();
             });
 
             return taskSource.Task;
