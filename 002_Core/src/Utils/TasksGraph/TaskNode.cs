@@ -71,18 +71,18 @@ namespace Core.Utils.TasksGraph
 
             if (ResultParents != null)
             {
-                arguments = await Task.WhenAll(ResultParents.Select(async kvp =>
+                arguments = await Task.WhenAll(ResultParents.Select(async dependency =>
                 {
                     object result;
                     
-                    if (kvp.HandleResult != null)
+                    if (dependency.HandleResult != null)
                     {
-                        result = await kvp.HandleResult(kvp.Node.Task);
+                        result = await dependency.HandleResult(dependency.Node.Task);
                     }
                     else
                     {
-                        await kvp.Node.Task;
-                        result = kvp.Node.Result;
+                        await dependency.Node.Task;
+                        result = dependency.Node.Result;
                     }
 
                     CancellationToken.ThrowIfCancellationRequested();
