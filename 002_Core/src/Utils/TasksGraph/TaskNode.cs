@@ -95,7 +95,7 @@ namespace Core.Utils.TasksGraph
 
         private async Task GetTask()
         {
-            var args = await (GetArguments());
+            var args = await GetArguments();
             Log.Info($"Starting task '{NodeData.Name}'...");
             var sw = Stopwatch.StartNew();
             
@@ -164,7 +164,7 @@ namespace Core.Utils.TasksGraph
             
         private async Task<TResult> GetResult()
         {
-            var args = await (GetArguments());
+            var args = await GetArguments();
             Log.Info($"Starting task '{NodeData.Name}'...");
             var sw = Stopwatch.StartNew();
 
