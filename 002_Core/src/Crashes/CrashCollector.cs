@@ -176,7 +176,7 @@ namespace Core.Crashes
 
             try
             {
-                var crash = new Crash
+                return new Crash
                     {
                         PlatformInfo = ReadFileContent(platformInfoFileName),
                         StackTrace = ReadFileContent(stackTraceFileName),
@@ -184,8 +184,6 @@ namespace Core.Crashes
                         UserId = ReadFileContentSafe(userFileName),
                         Contact = ReadFileContentSafe(contactFileName)
                     };
-
-                return crash;
             }
             catch (Exception e)
             {
