@@ -26,7 +26,7 @@ namespace Core.Http
 
         public static byte[] GetRequestBytes(Dictionary<string, string> query)
         {
-            return GetRequestBytes(UriQueryBuilder.Build((IDictionary<string, string>)query, false));
+            return GetRequestBytes(UriQueryBuilder.Build(query, false));
         }
 
         public static byte[] GetRequestBytes(string query)
