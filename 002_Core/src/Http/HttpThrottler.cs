@@ -21,7 +21,7 @@ namespace Core.Http
         /// One instance serves every unthrottled request, since its action only decrements the
         /// counter.
         /// </summary>
-        private readonly IDisposable NullDisposable;
+        private readonly IDisposable _unthrottledRequestLock;
 
         private int _requestsOnAir;
         public int RequestsOnAir
@@ -45,7 +45,7 @@ namespace Core.Http
         {
             _enabled = enabled;
             _semaphore = new SemaphoreSlim(maxCount);
-            NullDisposable = new Disposable(() => Interlocked.Decrement(ref _requestsOnAir));
+            _unthrottledRequestLock = new Disposable(() => Interlocked.Decrement(ref _requestsOnAir));
         }
 
         public Task<IDisposable> AcquireRequestLock(CancellationToken token = default(CancellationToken))
@@ -57,7 +57,7 @@ namespace Core.Http
             else
             {
                 Interlocked.Increment(ref _requestsOnAir);
-                return Task.FromResult(NullDisposable);
+                return Task.FromResult(_unthrottledRequestLock);
             }
         }
 
